@@ -1,0 +1,1328 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang;
+
+[Serializable]
+public class gameplay_manager : MonoBehaviour
+{
+    public CameraDirector cameraDirector;
+    public float beginPlayDelay;
+    public float waitForNextTeamDelay;
+    private float beginPlayDelayAccu;
+    private float waitForNextTeamDelayAccu;
+    [NonSerialized]
+    public static gameplay_manager instance;
+    [NonSerialized]
+    public static bool bUseFastMode;
+    [NonSerialized]
+    public static bool bGameHasFinished;
+    public pionki_selection[] selectors;
+    public GameObject pionki;
+    public GameObject inputMObj;
+    public GameObject fields;
+    private InputManager im;
+    private fields_manager fm;
+    public pionki_manager pm;
+    public float AI_action_delay;
+    private float AI_D_TIMER;
+    public playerObj_container[] players;
+    public bool allowPowerups;
+    public bool allowShortcuts;
+    public gameplayState currentState;
+    public bool[] allowBaseLeaveAt;
+    public AIDifficulty difficulty;
+    private float textHider;
+    public float hideTextAfter;
+    public GameObject[] subTexts;
+    public GameObject pdragerPrefab;
+    public GameObject teleportPrefab;
+    private int victoryCntr;
+    private int sixsInRow;
+    private bool acm;
+    private bool canReroll;
+    public EndOfGame endOfGameComponent;
+    public GameObject FightEffect;
+    public teamName activeTeam;
+    private int actTeamNumba;
+    private bool isAI;
+    public int currentThrow;
+    private bool waitingForSwitch;
+    private int mfid;
+    private int filledSelectors;
+    public bool useThrowButton;
+    public ParticleSystem ssParticles;
+    public GameObject psel_particles;
+    [NonSerialized]
+    public static bool UseSound = true;
+    public AudioListener listener;
+    public GameObject victory_sound_player;
+    public GameObject player_switch_snd;
+    public GameObject pionek_jump_player;
+    public GameObject[] attacks_snd;
+    public GameObject[] punches_snd;
+    public GameObject annus_snd;
+    public GameObject bonus_snd;
+    public GameObject happy_snd;
+    public GameObject trophyTemplate;
+    public HUDStatusInfo messageBox;
+    private bool bLockMoves;
+    private float whatToDoReminderTime;
+    public float whatToDoReminderDelay;
+    public PlayerStatusOrganizer playerStatusOrganizer;
+    public float whereToGoReminderDelay;
+    private float whereToGoReminderTime;
+    public bool showRollAnimation;
+    public DicePlusConnectionManager dph;
+    private TrophyObject[] trophies;
+    private int trophyCounter;
+
+    public gameplay_manager() {
+        this.AI_action_delay = ((float)1);
+        this.players = new playerObj_container[4];
+        this.allowPowerups = true;
+        this.allowShortcuts = true;
+        this.currentState = gameplayState.gpPausedMenu;
+        this.allowBaseLeaveAt = new bool[6];
+        this.difficulty = AIDifficulty.adNormal;
+        this.hideTextAfter = ((float)3);
+        this.activeTeam = teamName.noTeam;
+        this.actTeamNumba = -1;
+        this.trophies = new TrophyObject[16];
+    }
+
+    /// <summary>
+    /// Draws with GL lines the part of a sine arc from `from` to `to` that lies between fractions
+    /// section.x and section.y of the straight distance, and points arrowHead along the last
+    /// segment drawn. Must be called during rendering because it sets a material pass. Equal
+    /// section ends draw nothing, and steps is raised to at least 3.
+    /// </summary>
+    public static void DrawArcSection(Vector3 from, Vector3 to, int steps, float height, Vector3 arcDirection, Material material, Camera camera, Vector2 section, GameObject arrowHead) {
+        if (Mathf.Approximately(section.x, section.y))
+            return;
+        steps = Mathf.Max(3, steps);
+        Vector3 destination = to - from;
+        // Sine phase per step; the arc rises over the span and returns to the line at its end.
+        float num1 = ((float)Math.PI) / ((float)(steps + 0));
+        Vector3 vector3_1 = destination / ((float)(steps + 0));
+        float num2 = Vector3.Distance(from, from + destination * section.x);
+        float num3 = Vector3.Distance(from, from + destination * section.y);
+        material.SetPass(0);
+        GL.PushMatrix();
+        GL.LoadProjectionMatrix(camera.projectionMatrix);
+        GL.Begin(1);
+        Vector3 vector3_2 = from;
+        Vector3 v1 = from;
+        int num4 = 1;
+        while (num4 <= steps) {
+            Vector3 vector3_3 = from + vector3_1 * ((float)num4);
+            v1 = vector3_2;
+            vector3_2 = vector3_3 + Mathf.Sin(num1 * ((float)num4)) * arcDirection * height;
+            // Distance is measured along the straight base line, not the arc, so the section
+            // fractions are fractions of the straight distance.
+            if ((double)Vector3.Distance(from, vector3_3) > (double)num3)
+                break;
+            else if ((double)Vector3.Distance(from, vector3_3) >= (double)num2) {
+                GL.Vertex(v1);
+                GL.Vertex(vector3_2);
+            }
+            ++num4;
+        }
+        GL.End();
+        GL.PopMatrix();
+        if (arrowHead && vector3_2 != v1) {
+            arrowHead.transform.position = vector3_2;
+            arrowHead.transform.forward = vector3_2 - v1;
+        }
+    }
+
+    public virtual void DrawSelectionTargets() {
+        if ((double)this.whereToGoReminderTime > (double)0)
+            return;
+        int index = 0;
+        int num = this.selectors.Length;
+        while (index < num) {
+            pionki_selection pionkiSelection = this.selectors[index];
+            if (pionkiSelection != null && pionkiSelection.bIsActive) {
+                Vector3 vector3_1 = pionkiSelection.pionek.transform.position + pionki_selection.pawnHeightOffset;
+                Vector3 destination = pionkiSelection.targetField.transform.position + (!pionkiSelection.targetField.isOcupied() ? pionki_selection.fieldHeightOffset : pionki_selection.pawnHeightOffset);
+                gameplay_manager.DrawArcSection(vector3_1, destination, 31, 0.5f, Vector3.up, pionkiSelection.lineMaterial, this.cameraDirector.mainCamera, pionkiSelection.arcSection, pionkiSelection.arrowHead);
+            }
+            ++index;
+        }
+    }
+
+    public static int GetTeamID(teamName team) {
+        teamName teamName = team;
+        return teamName == teamName.greenTeam ? 0 : (teamName == teamName.yellowTeam ? 1 : (teamName == teamName.blueTeam ? 2 : (teamName == teamName.redTeam ? 3 : -1)));
+    }
+
+    public virtual void SwitchTurn(teamName team) {
+        // The turn waits for the camera to reach the team's view before a throw is accepted.
+        this.currentState = gameplayState.gpWaitForCamera;
+        this.cameraDirector.ChangeView(team);
+        this.whatToDoReminderTime = this.whatToDoReminderDelay;
+        this.whereToGoReminderTime = this.whereToGoReminderDelay;
+        this.AnimDice(team);
+    }
+
+    public virtual void AnimDice(teamName team) {
+        int teamNumber = this.GetTeamNumber(team);
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.dph.getConnectedDice());
+        while (enumerator.MoveNext()) {
+            DicePlus dicePlus = (DicePlus)RuntimeServices.Coerce(enumerator.Current, typeof(DicePlus));
+            if (this.players[teamNumber].plState != teamState.teamAI) {
+                dicePlus.runBlinkAnimation(DicePlusConnector.LedFace.Center, 100, this.players[teamNumber].plColorFlash, 200, 300, 5);
+                UnityRuntimeServices.Update(enumerator, dicePlus);
+            }
+        }
+    }
+
+    /// <summary>
+    /// For the top view, meshes are swapped a quarter into the camera animation so the change
+    /// happens mid-move.
+    /// </summary>
+    public virtual IEnumerator OnChangeCameraMode(CameraMode mode) {
+        if (mode == CameraMode.CM_TopView)
+            yield return new WaitForSeconds(this.cameraDirector.animDuration * 0.25f);
+        pionekContainer[] pTable = this.pm.pTable;
+        int index = 0;
+        int length = pTable.Length;
+        for (; index < length; ++index) {
+            pionekContainer pionekContainer = pTable[index];
+            if (pionekContainer && pionekContainer.IsAvailable())
+            {
+                pionekContainer.defaultMesh.SetActive(mode != CameraMode.CM_TopView);
+                pionekContainer.topViewMesh.SetActive(mode == CameraMode.CM_TopView);
+                pionekContainer.projectorComponent.SetActive(mode != CameraMode.CM_TopView);
+            }
+        }
+        this.ShowTrophyIcon(mode == CameraMode.CM_TopView);
+        pionki_selection[] selectorsList = this.selectors;
+        int num = 0;
+        for (length = selectorsList.Length; num < length; ++num)
+            selectorsList[num].AdjustScale();
+    }
+
+    public virtual void OnChangeCameraView(teamName team) {
+    }
+
+    public virtual void EndGame() {
+        this.currentState = gameplayState.gpGameOver;
+        if (this.endOfGameComponent == null)
+            this.StartCoroutine(this.showText("GAME_OVER", teamName.currentTeam));
+        else
+            this.endOfGameComponent.ShowStatsScreen(this);
+    }
+
+    public virtual GameObject GetRandomAttackSnd() {
+        // Range(0,1000) mod length gives a near-uniform index; the array must not be empty.
+        int index = UnityEngine.Random.Range(0, 1000) % this.attacks_snd.Length;
+        return this.attacks_snd[index];
+    }
+
+    public virtual GameObject GetRandomPunchSnd() {
+        int index = UnityEngine.Random.Range(0, 1000) % this.punches_snd.Length;
+        return this.punches_snd[index];
+    }
+
+    public virtual Color GetTeamColor(teamName tn) {
+        Color color = Color.white;
+        int teamNumber = this.GetTeamNumber(tn);
+        return teamNumber >= 0 ? this.players[teamNumber].plColor : color;
+    }
+
+    public virtual bool CheckInSelectors(pionekContainer toCheck) {
+        for (int index = 0; index < this.selectors.Length; ++index) {
+            if (this.selectors[index] != null && this.selectors[index].pionek == toCheck)
+                return true;
+        }
+        return false;
+    }
+
+    public virtual void ActivateSelectors(bool doActivate, bool emitersOnly) {
+        for (int index1 = 0; index1 < this.selectors.Length; ++index1) {
+            // A pawn drawing is requested only for a selector whose target matches an earlier one,
+            // so a shared destination is marked once per extra pawn.
+            bool drawPionek = false;
+            for (int index2 = 0; index2 < index1; ++index2) {
+                if (this.selectors[index1].atTarget == this.selectors[index2].atTarget)
+                    drawPionek = true;
+            }
+            if (this.selectors[index1] != null && (this.selectors[index1].pionek || !doActivate))
+                this.selectors[index1].StartEmiter(doActivate, drawPionek, index1 == 0);
+        }
+    }
+
+    /// <summary>
+    /// Fills selectors with the active team's legal moves for currentThrow and returns how many
+    /// were filled (0 means no move). With psmCheckCycle the filter is tried in order FinishOnly,
+    /// Goodies (capture, good bonus or shortcut), NoBaddies (no bounce, no occupant, no bad bonus),
+    /// then Any, stopping at the first mode that yields a move; other modes make a single pass.
+    /// </summary>
+    public virtual int PrepareSelectors(bool canStart, prep_sel_mode psm) {
+        int index1 = 0;
+        int index2 = 0;
+        bool flag1 = psm == prep_sel_mode.psmCheckCycle;
+        // Clears earlier results; slots past the returned count stay null for CheckInSelectors and
+        // ActivateSelectors.
+        for (int index3 = 0; index3 < this.selectors.Length; ++index3)
+            this.selectors[index3].pionek = (pionekContainer)null;
+        while (true) {
+            if (flag1) {
+                switch (psm) {
+                    case prep_sel_mode.psmCheckCycle:
+                        psm = prep_sel_mode.psmFinishOnly;
+                        break;
+                    case prep_sel_mode.psmFinishOnly:
+                        psm = prep_sel_mode.psmGoodies;
+                        break;
+                    case prep_sel_mode.psmGoodies:
+                        psm = prep_sel_mode.psmNoBaddies;
+                        break;
+                    default:
+                        psm = prep_sel_mode.psmAny;
+                        break;
+                }
+            }
+            for (; index1 < this.pm.pTable.Length && index2 < this.selectors.Length; ++index1) {
+                pionekContainer pionekContainer = this.pm.pTable[index1];
+                GameObject gameObject = (GameObject)null;
+                board_field boardField1 = (board_field)null;
+                if (pionekContainer && pionekContainer.pionek_team == this.activeTeam && pionekContainer.IsAvailable())
+                    if (canStart && psm != prep_sel_mode.psmFinishOnly && pionekContainer.GetPawnState() == pionekState.psAtBase) {
+                        gameObject = this.fm.GetField(this.activeTeam, 1);
+                        if (!gameObject || ((board_field)gameObject.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull)
+                            continue;
+                        boardField1 = (board_field)gameObject.GetComponent(typeof(board_field));
+                        if (psm == prep_sel_mode.psmGoodies && boardField1.CheckFieldStatus(this.activeTeam) != fieldStatus.fsEnemy)
+                            continue;
+                        if (psm == prep_sel_mode.psmNoBaddies && boardField1.isOcupied())
+                            continue;
+                        this.selectors[index2].pionek = pionekContainer;
+                        this.selectors[index2].atTarget = 1;
+                        this.selectors[index2].targetField = boardField1;
+                        ++index2;
+                    } else if (pionekContainer.GetPawnState() == pionekState.psAtField) {
+                        int fieldNo = pionekContainer.fieldNo + this.currentThrow;
+                        bool flag2 = false;
+                        // Overshooting the last field bounces back. Example: mfid 40, at 38, throw
+                        // 5 gives 43, reflected to 37.
+                        if (fieldNo > this.mfid) {
+                            fieldNo = this.mfid - (fieldNo - this.mfid);
+                            flag2 = true;
+                        }
+                        gameObject = this.fm.GetField(this.activeTeam, fieldNo);
+                        if (!gameObject || ((board_field)gameObject.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull)
+                            continue;
+                        boardField1 = (board_field)gameObject.GetComponent(typeof(board_field));
+                        if (psm == prep_sel_mode.psmFinishOnly && !((board_field)gameObject.GetComponent(typeof(board_field))).isEndingField)
+                            continue;
+                        if (psm == prep_sel_mode.psmGoodies) {
+                            bool flag3 = false;
+                            if (!flag3)
+                                flag3 = boardField1.CheckFieldStatus(pionekContainer.pionek_team) == fieldStatus.fsEnemy;
+                            if (boardField1.bonusSlot && !flag3)
+                                flag3 = !((bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
+                            if (!flag3)
+                                flag3 = boardField1.isShortcutForTeam(pionekContainer.pionek_team);
+                            if (!flag3)
+                                continue;
+                        }
+                        if (psm == prep_sel_mode.psmNoBaddies) {
+                            bool flag3 = flag2;
+                            bool flag4 = flag3;
+                            if (!flag4)
+                                flag4 = boardField1.isOcupied();
+                            bool flag5 = flag4;
+                            if (boardField1.bonusSlot && !flag5)
+                                flag5 = ((bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
+                            if (flag5)
+                                continue;
+                        }
+                        this.selectors[index2].pionek = pionekContainer;
+                        this.selectors[index2].atTarget = fieldNo;
+                        this.selectors[index2].targetField = boardField1;
+                        ++index2;
+                    }
+            }
+            // On retry the pawn scan restarts, while index2 stays 0 because no selector was
+            // filled.
+            if (flag1 && psm != prep_sel_mode.psmAny && index2 == 0) {
+                index1 = 0;
+            } else
+                break;
+        }
+        return index2;
+    }
+
+    public virtual int GetTeamNumber(teamName tn) {
+        for (int index = 0; index < this.players.Length; ++index) {
+            if (this.players[index].plName == tn || tn == teamName.currentTeam && this.players[index].plName == this.activeTeam)
+                return index;
+        }
+        return -1;
+    }
+
+    public virtual void activateTeam(teamName aTeam) {
+        for (int index = 0; index < this.players.Length; ++index) {
+            if (this.players[index].plName == aTeam)
+                this.isAI = this.players[index].plState == teamState.teamAI;
+        }
+        this.activeTeam = aTeam;
+        if (!this.pionki)
+            return;
+        ((pionki_manager)this.pionki.GetComponent(typeof(pionki_manager))).ActiveTeam = aTeam;
+    }
+
+    /// <summary>
+    /// Moves to the next team whose state has the teamPlayable bit, wrapping around and skipping
+    /// the current team. Bonuses respawn when play wraps to a lower index, once per round. Returns
+    /// false when no other team is playable. With no active team (-1) the search starts at index 0
+    /// and misses the last index.
+    /// </summary>
+    public virtual bool activateNextTeam() {
+        int index1 = this.GetTeamNumber(this.activeTeam);
+        for (int index2 = index1 + 1; index2 < index1 + this.players.Length; ++index2) {
+            teamState plState = this.players[index2 % this.players.Length].plState;
+            teamState teamState = teamState.teamPlayable;
+            if (((plState & teamState) != 0)) {
+                this.activateTeam(this.players[index2 % this.players.Length].plName);
+                this.actTeamNumba = index2 % this.players.Length;
+                if (this.actTeamNumba < index1 && this.allowPowerups)
+                    this.fm.respawnBonuses(false);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public virtual bool HasAvailablePawn(teamName team) {
+        int index = 0;
+        int length = this.players.Length;
+        while (index < length) {
+            playerObj_container objContainer = this.players[index];
+            if (objContainer.plName == team)
+                return (objContainer.plState & teamState.teamPlayable) != 0;
+            ++index;
+        }
+        return false;
+    }
+
+    public virtual void DOant() {
+        if (this.currentState != gameplayState.gpStartNewGame)
+            this.currentState = gameplayState.gpSelectNextTeam;
+    }
+
+    public virtual void Awake() {
+        gameplay_manager.instance = this;
+    }
+
+    public virtual void Start() {
+        this.beginPlayDelayAccu = ((float)0);
+        this.dph = DicePlusConnectionManager.Instance;
+        if (!this.inputMObj)
+            this.inputMObj = GameObject.Find("campos");
+        if (this.inputMObj)
+            this.im = (InputManager)this.inputMObj.GetComponent(typeof(InputManager));
+        if (!this.fields)
+            this.fields = GameObject.Find("fields");
+        if (this.fields) {
+            this.fm = (fields_manager)this.fields.GetComponent(typeof(fields_manager));
+            this.mfid = this.fm.GetMaxID();
+        }
+        if (this.pionki)
+            this.pm = (pionki_manager)this.pionki.GetComponent(typeof(pionki_manager));
+        if (this.teleportPrefab)
+            pionek_drager.telPref = this.teleportPrefab;
+        this.currentState = gameplayState.gpPausedMenu;
+        Screen.sleepTimeout = -1;
+        int index = 0;
+        int length = this.selectors.Length;
+        while (index < length) {
+            this.selectors[index].Init();
+            ++index;
+        }
+    }
+
+    public virtual int AIfunct() {
+        // Returns a random filled selector index, or -1 when none is filled.
+        return this.filledSelectors != 0 ? (this.filledSelectors != 1 ? UnityEngine.Random.Range(0, this.filledSelectors) : 0) : -1;
+    }
+
+    public virtual GameObject findBaseWith(GameObject obj, teamName forTeam) {
+        int teamNumber = this.GetTeamNumber(forTeam);
+        if (teamNumber == -1)
+            return (GameObject)null;
+        for (int index = 0; index < this.players[teamNumber].bases.Length; ++index) {
+            if (this.players[teamNumber].bases[index] && ((baseField)this.players[teamNumber].bases[index].GetComponent(typeof(baseField))).slotContent == obj)
+                return this.players[teamNumber].bases[index];
+        }
+        return (GameObject)null;
+    }
+
+    public virtual bool freeBaseWith(GameObject obj, teamName forTeam) {
+        int teamNumber = this.GetTeamNumber(forTeam);
+        if (teamNumber == -1)
+            return false;
+        for (int index = 0; index < this.players[teamNumber].bases.Length; ++index) {
+            if (this.players[teamNumber].bases[index] && ((baseField)this.players[teamNumber].bases[index].GetComponent(typeof(baseField))).freeSlotContaining(obj))
+                return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Appends a capture to the animation in pa: for each occupant of bf, the attacker faces it,
+    /// hits it, and a separate drag object sends the victim back to the first free base slot of the
+    /// field owner. Returns null when bf, the attacker or pa's clip data are missing, and callers
+    /// assign that result back to pa.
+    /// </summary>
+    public virtual player_animator battlePlaner(player_animator pa, board_field bf, pionekContainer attacker, bool minusField) {
+        if (!bf || !attacker || !pa.ac || pa.curves == null)
+            return (player_animator)null;
+        // The two identical position keys at the enter point hold the attacker still during the
+        // fight, so curve interpolation does not drift.
+        pa.endofAnim = pa.endofAnim + 0.1f;
+        teamName teamName = bf.CheckFieldOwner();
+        Vector3 blankSection = bf.GetEnterPointEx(attacker.pionek_obj);
+        pa.endofAnim = pa.endofAnim + 0.1f;
+        pa.curves[0].AddKey(new Keyframe(pa.endofAnim, blankSection.x));
+        pa.curves[1].AddKey(new Keyframe(pa.endofAnim, blankSection.y));
+        pa.curves[2].AddKey(new Keyframe(pa.endofAnim, blankSection.z));
+        pa.endofAnim = pa.endofAnim + 0.025f;
+        pa.curves[0].AddKey(new Keyframe(pa.endofAnim, blankSection.x));
+        pa.curves[1].AddKey(new Keyframe(pa.endofAnim, blankSection.y));
+        pa.curves[2].AddKey(new Keyframe(pa.endofAnim, blankSection.z));
+        for (int index = 0; index < bf.sloty.Length; ++index) {
+            if (bf.sloty[index]) {
+                GameObject firstFreeSlot1 = this.GetFirstFreeSlot(teamName);
+                // An occupant is skipped, and keeps its slot, when its owner has no free base
+                // slot.
+                if (firstFreeSlot1) {
+                    AnimationEvent animationEvent2 = new AnimationEvent();
+                    animationEvent2.time = pa.endofAnim;
+                    animationEvent2.functionName = "AnimFaceEachOther";
+                    animationEvent2.objectReferenceParameter = (UnityEngine.Object)bf.sloty[index];
+                    pa.ac.AddEvent(animationEvent2);
+                    if (gameplay_manager.UseSound)
+                        pa.AddEvObj(pa.endofAnim, "Spawn", this.GetRandomAttackSnd());
+                    if (this.cameraDirector.GetCameraMode() == CameraMode.CM_TopView && this.FightEffect != null)
+                        pa.AddEvObj(pa.endofAnim, "Spawn", this.FightEffect);
+                    int index1 = UnityEngine.Random.Range(0, 2);
+                    pa.endofAnim = pa.endofAnim + 0.15f;
+                    GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.pdragerPrefab, bf.sloty[index].transform.position, Quaternion.identity);
+                    AnimationClip animationClip = new AnimationClip();
+                    AnimationEvent animationEvent3 = new AnimationEvent();
+                    animationEvent3.time = pa.endofAnim;
+                    animationEvent3.functionName = "AnimateObjFast";
+                    animationEvent3.stringParameter = index1 == 0 ? "beat-up_01" : "beat-down_01";
+                    animationClip.AddEvent(animationEvent3);
+                    if (gameplay_manager.UseSound) {
+                        AnimationEvent animationEvent4 = new AnimationEvent();
+                        animationEvent4.time = pa.endofAnim + 0.025f;
+                        animationEvent4.functionName = "Spawn";
+                        animationEvent4.objectReferenceParameter = (UnityEngine.Object)this.GetRandomPunchSnd();
+                        animationClip.AddEvent(animationEvent4);
+                    }
+                    pionekContainer pionekContainer = (pionekContainer)bf.sloty[index].GetComponent(typeof(pionekContainer));
+                    float fadeDuration = pionekContainer.fadeComponent.fadeDuration;
+                    float length = bf.sloty[index].animation[index1 == 0 ? "beat-up_01" : "beat-down_01"].length;
+                    AnimationEvent animationEvent5 = new AnimationEvent();
+                    // Victim timeline: fades out 0.5 s after its beat animation ends, then
+                    // respawns at the base once the fade is done, with 0.25 s spare.
+                    animationEvent5.time = pa.endofAnim + length + 0.5f;
+                    animationEvent5.functionName = "FadeOutPawnOnKill";
+                    animationClip.AddEvent(animationEvent5);
+                    AnimationEvent animationEvent6 = new AnimationEvent();
+                    animationEvent6.time = pa.endofAnim + length + 0.75f + fadeDuration;
+                    animationEvent6.functionName = "RespawnTo";
+                    animationEvent6.objectReferenceParameter = (UnityEngine.Object)firstFreeSlot1;
+                    animationClip.AddEvent(animationEvent6);
+                    pionekContainer matching = this.pm.FindMatching(bf.sloty[index]);
+                    if (matching)
+                    {
+                        // Victim bookkeeping is updated now, not when the animation reaches it, so
+                        // later planning in the same frame already sees the pawn at base and the
+                        // base slot occupied.
+                        matching.fieldNo = 0;
+                        matching.SetPawnState(pionekState.psAtBase);
+                    }
+                    ((baseField)firstFreeSlot1.GetComponent(typeof(baseField))).ocupySlot(bf.sloty[index]);
+                    gameObject.animation.AddClip(animationClip, "drag_anim");
+                    ((pionek_drager)gameObject.GetComponent(typeof(pionek_drager))).Initialize(bf.sloty[index]);
+                    // Clearing the slot lets the attacker enter the field afterwards.
+                    bf.sloty[index] = (GameObject)null;
+                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", index1 == 0 ? "hit-up_001" : "hit-down_001");
+                    pa.endofAnim = pa.endofAnim + attacker.pionek_obj.animation[index1 == 0 ? "hit-up_001" : "hit-down_001"].length;
+                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "idle_001");
+                    pa.endofAnim = pa.endofAnim + (0.75f + fadeDuration);
+                }
+            }
+        }
+        Vector3 enterPoint = bf.GetEnterPoint();
+        pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "walk_001");
+        if (minusField)
+            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldMinus", bf.gameObject);
+        else
+            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyField", bf.gameObject);
+        pa.endofAnim = pa.endofAnim + 0.05f;
+        pa.curves[0].AddKey(new Keyframe(pa.endofAnim, blankSection.x));
+        pa.curves[1].AddKey(new Keyframe(pa.endofAnim, blankSection.y));
+        pa.curves[2].AddKey(new Keyframe(pa.endofAnim, blankSection.z));
+        pa.endofAnim = pa.endofAnim + 0.025f;
+        pa.curves[0].AddKey(new Keyframe(pa.endofAnim, blankSection.x));
+        pa.curves[1].AddKey(new Keyframe(pa.endofAnim, blankSection.y));
+        pa.curves[2].AddKey(new Keyframe(pa.endofAnim, blankSection.z));
+        return pa;
+    }
+
+    /// <summary>
+    /// Builds the whole move of one pawn for currentThrow as keyed position curves plus animation
+    /// events, and updates board bookkeeping (slots, fieldNo, pawn state) immediately, before the
+    /// clip plays. Returns null only when pc is null.
+    /// </summary>
+    public virtual AnimationClip TripPlaner(pionekContainer pc) {
+        if (!pc)
+            return (AnimationClip)null;
+        pc.pionek_obj.animation.Stop();
+        player_animator pa = new player_animator();
+        AnimationEvent animationEvent1 = (AnimationEvent)null;
+        string str = "run_001";
+        float num1 = 0.25f;
+        for (int index = 0; index < pa.curves.Length; ++index)
+            pa.curves[index] = new AnimationCurve();
+        float length1 = pc.pionek_obj.animation["jump_02"].length;
+        if (pc.fieldNo == 0)
+            pa.endofAnim = 0.15f;
+        pa.curves[0].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.x));
+        pa.curves[1].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.y));
+        pa.curves[2].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.z));
+        GameObject gameObject1 = (GameObject)null;
+        bool flag1 = false;
+        if (pc.GetPawnState() == pionekState.psAtBase) {
+            GameObject gameObject2 = this.fm.GetField(pc.pionek_team, 1);
+            if (gameObject2) {
+                board_field boardField = (board_field)gameObject2.GetComponent(typeof(board_field));
+                Vector3 enterPoint = boardField.GetEnterPoint();
+                if (boardField) {
+                    animationEvent1 = new AnimationEvent();
+                    animationEvent1.time = ((float)0);
+                    animationEvent1.functionName = "LaunchObjAnim";
+                    animationEvent1.stringParameter = "teleport-in_001";
+                    pa.ac.AddEvent(animationEvent1);
+                    float fadeDuration = pc.fadeComponent.fadeDuration;
+                    animationEvent1 = new AnimationEvent();
+                    animationEvent1.time = pa.endofAnim;
+                    animationEvent1.functionName = "FadeOutPawn";
+                    pa.ac.AddEvent(animationEvent1);
+                    pa.endofAnim = pa.endofAnim + (fadeDuration + 0.05f);
+                    pa.curves[0].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.x));
+                    pa.curves[1].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.y));
+                    pa.curves[2].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.z));
+                    pa.endofAnim = pa.endofAnim + 0.05f;
+                    pa.curves[0].AddKey(new Keyframe(pa.endofAnim, enterPoint.x));
+                    pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPoint.y));
+                    pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPoint.z));
+                    pa.endofAnim = pa.endofAnim + 0.1f;
+                    animationEvent1 = new AnimationEvent();
+                    animationEvent1.time = pa.endofAnim;
+                    animationEvent1.functionName = "FadeInPawn";
+                    pa.ac.AddEvent(animationEvent1);
+                    pa.endofAnim = pa.endofAnim + (fadeDuration + 0.05f);
+                    this.freeBaseWith(pc.pionek_obj, this.activeTeam);
+                    pc.updateField(1);
+                    pc.onMinusField = false;
+                    if (boardField.CheckFieldStatus(pc.pionek_team) == fieldStatus.fsEnemy)
+                        pa = this.battlePlaner(pa, boardField, pc, false);
+                }
+                gameObject1 = gameObject2;
+            }
+        } else {
+            int num3 = pc.fieldNo;
+            bool flag2 = true;
+            int num4 = 0;
+            GameObject field1 = (GameObject)null;
+            int num5 = 0;
+            bool flag3 = false;
+            board_field boardField1 = (board_field)null;
+            // Steps one field at a time. flag2 is true while walking forward; once a field id has
+            // no field, num4 records the last existing id and the remaining steps bounce backwards
+            // from it. Example: last id 40, at 38, throw 5: ids 39, 40, then 41 is missing, so
+            // num4 = 40 and steps 3..5 visit 40-41+40 = 39, 38, 37.
+            for (int index = 1; index <= this.currentThrow; ++index) {
+                bool flag4 = index == this.currentThrow;
+                bool flag5 = index == 1;
+                if (flag2) {
+                    num5 = num3 + index;
+                    field1 = this.fm.GetField(this.activeTeam, num5);
+                    if (!field1) {
+                        // The same iteration continues into the bounce branch below, so this step
+                        // lands on num4 - 1 rather than being lost.
+                        num4 = num5 - 1;
+                        flag2 = false;
+                    }
+                }
+                if (!flag2) {
+                    num5 = num4 - (num3 + index) + num4;
+                    field1 = this.fm.GetField(this.activeTeam, num5);
+                }
+                if (!field1)
+                    break;
+                boardField1 = (board_field)field1.GetComponent(typeof(board_field));
+                gameObject1 = boardField1.gameObject;
+                // Intermediate fields only need a free slot to walk across; the final field is
+                // rejected only when it is full for this team, since enemies there are captured.
+                // On a blocked field the pawn jumps over it, and a blocked final field ends the
+                // walk.
+                if (!flag4 ? !((board_field)field1.GetComponent(typeof(board_field))).hasFreeSlot() : ((board_field)field1.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull) {
+                    // Breaking here leaves boardField1 at the blocked final field, which is still
+                    // occupied below; PrepareSelectors does not offer targets that are full for
+                    // this team.
+                    if (flag4)
+                        break;
+                    else if (flag3)
+                        continue;
+                    else {
+                        flag3 = true;
+                        animationEvent1 = new AnimationEvent();
+                        animationEvent1.functionName = "LaunchObjAnim";
+                        animationEvent1.stringParameter = "jump_02";
+                        animationEvent1.time = pa.endofAnim;
+                        pa.AddEvObj(pa.endofAnim, "Spawn", this.pionek_jump_player);
+                        pa.endofAnim = pa.endofAnim + length1;
+                    }
+                } else {
+                    // First free field after a run of jumps: the pending jump event is committed
+                    // now, and running resumes. The jump time was already added when the jump
+                    // started, so no step time is added here.
+                    if (flag3) {
+                        if (!object.ReferenceEquals(animationEvent1, null))
+                            pa.ac.AddEvent(animationEvent1);
+                        animationEvent1 = new AnimationEvent();
+                        animationEvent1.time = pa.endofAnim;
+                        animationEvent1.functionName = "AnimateObjFast";
+                        animationEvent1.stringParameter = str;
+                        pa.ac.AddEvent(animationEvent1);
+                        flag3 = false;
+                    } else {
+                        if (flag5) {
+                            animationEvent1 = new AnimationEvent();
+                            animationEvent1.time = pa.endofAnim;
+                            animationEvent1.functionName = "AnimateObjFast";
+                            animationEvent1.stringParameter = str;
+                            pa.ac.AddEvent(animationEvent1);
+                        }
+                        pa.endofAnim = pa.endofAnim + num1;
+                    }
+                    Vector3 enterPointEx = boardField1.GetEnterPointEx(pc.pionek_obj);
+                    if (!flag4) {
+                        pa.curves[0].AddKey(pa.endofAnim, enterPointEx.x);
+                        pa.curves[1].AddKey(pa.endofAnim, enterPointEx.y);
+                        pa.curves[2].AddKey(pa.endofAnim, enterPointEx.z);
+                    } else {
+                        // Negative ids come from bouncing back past zero; the flag selects the
+                        // Minus variants of the occupy events at the end.
+                        flag1 = num5 < 0;
+                        pc.onMinusField = flag1;
+                        pa.curves[0].AddKey(new Keyframe(pa.endofAnim, enterPointEx.x));
+                        pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPointEx.y));
+                        pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPointEx.z));
+                        bonusUsage bonusUsage = this.fm.GetBonusUsage(boardField1.bonusSlot);
+                        if (this.allowPowerups && boardField1.bonusSlot && bonusUsage != null && !bonusUsage.IsPickedUp()) {
+                            bonusUsage.PickUp();
+                            bonus_effect boardField2 = (bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect));
+                            pa.AddEvObj(pa.endofAnim, "DigestBonus", boardField1.gameObject);
+                            pa.endofAnim = pa.endofAnim + 0.1f;
+                            if (boardField2.IsAnnus()) {
+                                pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "sad_001");
+                                pa.AddEvObj(pa.endofAnim + 0.025f, "Spawn", this.annus_snd);
+                                float length2 = pc.pionek_obj.animation["sad_001"].length;
+                                pa.endofAnim = pa.endofAnim + length2;
+                                flag2 = false;
+                                // An annus field switches the walk to the backward direction, with
+                                // num4 as the pivot at the current field.
+                                num4 = num5;
+                            } else {
+                                pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "happy_001");
+                                pa.AddEvObj(pa.endofAnim + 0.025f, "Spawn", this.bonus_snd);
+                                float length2 = pc.pionek_obj.animation["happy_001"].length;
+                                pa.endofAnim = pa.endofAnim + length2;
+                            }
+                            // A bonus-roll field ends the walk and forces another roll:
+                            // currentThrow becomes 6 and canReroll is set, and sixsInRow is
+                            // lowered first because the gpWaitForThrow branch counts the forced 6
+                            // as a real six again.
+                            if (boardField2.IsBonusRoll()) {
+                                this.currentThrow = 6;
+                                this.canReroll = true;
+                                index = 6;
+                                --this.sixsInRow;
+                                break;
+                            } else {
+                                // Other bonuses restart the walk from this field with a new step
+                                // count. When bouncing back, the count is capped at num5 - 1 so
+                                // the walk cannot go below field 1. Example: num5 3, bounce, new
+                                // move 5 gives currentThrow 2. Setting index to 0 makes the loop's
+                                // increment start again at 1.
+                                int newMove = boardField2.GetNewMove(this.currentThrow);
+                                this.currentThrow = !flag2 && num5 - 1 <= newMove ? Mathf.Min(newMove, num5 - 1) : newMove;
+                                index = 0;
+                                num3 = num5;
+                                pionek_drager.gm = this;
+                                pa.AddEvStr(pa.endofAnim, "gmDisplayText", boardField2.GetBonusText());
+                                pa.endofAnim = pa.endofAnim + 0.1f;
+                                pa.curves[0].AddKey(new Keyframe(pa.endofAnim, enterPointEx.x));
+                                pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPointEx.y));
+                                pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPointEx.z));
+                                pa.endofAnim = pa.endofAnim + 0.025f;
+                                pa.curves[0].AddKey(new Keyframe(pa.endofAnim, enterPointEx.x));
+                                pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPointEx.y));
+                                pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPointEx.z));
+                            }
+                        } else if (boardField1.CheckFieldStatus(this.activeTeam) == fieldStatus.fsEnemy) {
+                            pa = this.battlePlaner(pa, boardField1, pc, flag1);
+                            gameObject1 = boardField1.gameObject;
+                        }
+                        if (boardField1.isEndingField) {
+                            pa = this.victoryJump(pa, boardField1, pc);
+                            pc.SetPawnState(pionekState.psFinished);
+                            if (gameplay_manager.UseSound)
+                                UnityEngine.Object.Instantiate((UnityEngine.Object)this.victory_sound_player);
+                            // Finishing order is counted only once every pawn of the team has
+                            // finished. finishedAt is written through currentTeam, the active
+                            // team, so this relies on pc belonging to activeTeam.
+                            if (this.pm.CheckPlayerState(pc.pionek_team) == pionekState.psFinished)
+                            {
+                                ++this.victoryCntr;
+                                switch (this.victoryCntr) {
+                                    case 1:
+                                        this.StartCoroutine(this.showText("FINISHED_1ST", pc.pionek_team));
+                                        this.players[this.GetTeamNumber(teamName.currentTeam)].finishedAt = 0;
+                                        break;
+                                    case 2:
+                                        this.StartCoroutine(this.showText("FINISHED_2ND", pc.pionek_team));
+                                        this.players[this.GetTeamNumber(teamName.currentTeam)].finishedAt = 1;
+                                        break;
+                                    case 3:
+                                        this.StartCoroutine(this.showText("FINISHED_3RD", pc.pionek_team));
+                                        this.players[this.GetTeamNumber(teamName.currentTeam)].finishedAt = 2;
+                                        break;
+                                    case 4:
+                                        this.StartCoroutine(this.showText("YOU_LOST", pc.pionek_team));
+                                        this.players[this.GetTeamNumber(teamName.currentTeam)].finishedAt = 3;
+                                        break;
+                                    default:
+                                        break;
+                                }
+                                this.players[this.GetTeamNumber(pc.pionek_team)].plState = teamState.teamFinished;
+                            }
+                            // Clears the forced-occupy target so a finished pawn does not take a
+                            // field slot.
+                            gameObject1 = (GameObject)null;
+                        } else if (this.allowShortcuts && boardField1.isShortcutForTeam(pc.pionek_team)) {
+                            board_field boardField2 = (board_field)null;
+                            int nextFieldId;
+                            // Follows the shortcut chain to its last field (next id 0) only to
+                            // test whether that field can take the pawn. Each id is assumed to
+                            // resolve to an existing field, since GetField's result is
+                            // dereferenced without a check.
+                            for (nextFieldId = boardField1.GetNextFieldID(pc.pionek_team, true); nextFieldId != 0; nextFieldId = boardField2.GetNextFieldID(pc.pionek_team, true))
+                                boardField2 = (board_field)this.fm.GetField(pc.pionek_team, nextFieldId).GetComponent(typeof(board_field));
+                            gameObject1 = boardField2.gameObject;
+                            if (boardField2.CheckFieldStatus(pc.pionek_team) != fieldStatus.fsFull) {
+                                board_field boardField3 = (board_field)null;
+                                // Second walk over the same chain, this time keying the run to
+                                // each shortcut field and fighting enemies on the way.
+                                for (int nextFieldId1 = boardField1.GetNextFieldID(pc.pionek_team, true); nextFieldId1 != 0; nextFieldId1 = boardField3.GetNextFieldID(pc.pionek_team, true))
+                                {
+                                    boardField3 = (board_field)this.fm.GetField(pc.pionek_team, nextFieldId1).GetComponent(typeof(board_field));
+                                    if (!boardField3)
+                                        break;
+                                    Vector3 enterPoint = boardField3.GetEnterPoint();
+                                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", str);
+                                    pa.endofAnim = pa.endofAnim + num1;
+                                    pa.AddToCurves(pa.endofAnim, enterPoint);
+                                    if (boardField3.CheckFieldStatus(pc.pionek_team) == fieldStatus.fsEnemy)
+                                        pa = this.battlePlaner(pa, boardField3, pc, false);
+                                    gameObject1 = boardField3.gameObject;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            // The old field is looked up with num3, which a redirecting bonus has already moved to
+            // the bonus field, so this frees the slot on the last field the walk restarted from.
+            GameObject field2 = this.fm.GetField(this.activeTeam, num3);
+            if (field2)
+                ((board_field)field2.GetComponent(typeof(board_field))).freeSlotContaining(pc.pionek_obj);
+            if (boardField1)
+            {
+                if (boardField1.isEndingField)
+                {
+                    pa = this.victoryJump(pa, boardField1, pc);
+                }
+                else
+                {
+                    boardField1.ocupySlotPC(pc);
+                }
+            }
+        }
+        // EndMove and the final idle are scheduled after every curve key, so the drag clip's
+        // length comes from endofAnim. OcupyFieldForced fires 0.1 s after that and may get a null
+        // target, for example after finishing.
+        pa.ApplyCurves();
+        pa.AddEvObj(pa.endofAnim, "EndMove", this.gameObject);
+        pa.AddEvStr(pa.endofAnim - 0.1f, "LaunchObjAnim", "idle_001");
+        if (flag1)
+            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldForcedMinus", gameObject1);
+        else
+            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldForced", gameObject1);
+        return pa.ac;
+    }
+
+    public virtual void generateVictim(GameObject obj) {
+    }
+
+    /// <summary>
+    /// Appends the finish celebration: happy animation, fade out, a trophy spawned on a free base
+    /// slot, and the pawn returned there. Does nothing for a pawn already finished, so a second
+    /// call for the same move adds nothing once the state is set.
+    /// </summary>
+    public virtual player_animator victoryJump(player_animator pa, board_field bf, pionekContainer pc) {
+        if (pc.GetPawnState() == pionekState.psFinished)
+            return pa;
+        AnimationEvent animationEvent1 = new AnimationEvent();
+        animationEvent1.time = pa.endofAnim;
+        animationEvent1.functionName = "AnimateObjFast";
+        animationEvent1.stringParameter = "happy_001";
+        pa.ac.AddEvent(animationEvent1);
+        pa.AddEvObj(pa.endofAnim + 0.025f, "Spawn", this.happy_snd);
+        pa.endofAnim = pa.endofAnim + pc.pionek_obj.animation["happy_001"].length;
+        float fadeDuration = pc.fadeComponent.fadeDuration;
+        AnimationEvent animationEvent2 = new AnimationEvent();
+        animationEvent2.time = pa.endofAnim;
+        animationEvent2.functionName = "FadeOutPawn";
+        pa.ac.AddEvent(animationEvent2);
+        pa.endofAnim = pa.endofAnim + (fadeDuration + 0.5f);
+        GameObject firstFreeSlot = this.GetFirstFreeSlot(this.activeTeam);
+        if (firstFreeSlot)
+        {
+            AnimationEvent animationEvent3 = new AnimationEvent();
+            animationEvent3.time = pa.endofAnim;
+            animationEvent3.functionName = "VictorySpawnTrophy";
+            animationEvent3.objectReferenceParameter = (UnityEngine.Object)(baseField)firstFreeSlot.GetComponent(typeof(baseField));
+            pa.ac.AddEvent(animationEvent3);
+            pa.endofAnim = pa.endofAnim + (this.trophyTemplate.animation.clip.length + 0.5f);
+            AnimationEvent animationEvent4 = new AnimationEvent();
+            animationEvent4.time = pa.endofAnim;
+            animationEvent4.functionName = "VictoryRespawnTo";
+            animationEvent4.objectReferenceParameter = (UnityEngine.Object)firstFreeSlot;
+            pa.ac.AddEvent(animationEvent4);
+        }
+        return pa;
+    }
+
+    /// <summary>
+    /// True when the roll lets a pawn leave base: allowBaseLeaveAt[roll-1] says which rolls allow
+    /// it (index 5 is a six), and field 1 must not be full for this team. Rolls above the table's
+    /// length always allow it. currentThrow must be at least 1 or the index is -1.
+    /// </summary>
+    public virtual bool CheckCanStart() {
+        if (this.currentThrow > this.allowBaseLeaveAt.Length)
+            return true;
+        bool flag = this.allowBaseLeaveAt[this.currentThrow - 1];
+        GameObject field = this.fm.GetField(this.activeTeam, 1);
+        if (field)
+            flag = flag && ((board_field)field.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) != fieldStatus.fsFull;
+        return flag;
+    }
+
+    /// <summary>
+    /// Per-frame turn state machine: gpWaitForThrow obtains a roll (AI timer, throw button or
+    /// dice), gpWaitForMove picks a pawn and builds its move animation, gpSelectNextTeam grants a
+    /// bonus roll or passes the turn, gpWaitForNextTeam waits and rotates teams. Each branch only
+    /// advances currentState; the work for the next state happens on a later frame.
+    /// </summary>
+    public virtual void Update() {
+        this.textHider = this.textHider - UnityEngine.Time.deltaTime;
+        this.bLockMoves = (double)this.textHider > (double)0;
+        bool flag1 = false;
+        if (gameplay_manager.bGameHasFinished && this.currentState != gameplayState.gpGameOver) {
+            this.EndGame();
+            gameplay_manager.bGameHasFinished = false;
+        }
+        if (this.currentState == gameplayState.gpWaitForThrow) {
+            if (this.isAI) {
+                this.AI_D_TIMER = this.AI_D_TIMER - UnityEngine.Time.deltaTime;
+                if ((double)this.AI_D_TIMER < (double)0) {
+                    this.AI_D_TIMER = this.AI_action_delay;
+                    this.currentState = gameplayState.gpWaitForMove;
+                    this.whatToDoReminderTime = this.whatToDoReminderDelay;
+                    this.currentThrow = UnityEngine.Random.Range(1, 7);
+                    if (gameplay_manager.UseSound)
+                        this.audio.Play();
+                    this.StartCoroutine(this.showRoll(this.currentThrow.ToString(), teamName.currentTeam));
+                    // On a six the AI first looks for field moves only, and considers leaving base
+                    // only when none exist.
+                    flag1 = this.CheckCanStart();
+                    this.filledSelectors = 0;
+                    if (this.currentThrow == 6)
+                        this.filledSelectors = this.PrepareSelectors(false, prep_sel_mode.psmCheckCycle);
+                    if (this.filledSelectors == 0)
+                        this.filledSelectors = this.PrepareSelectors(flag1, prep_sel_mode.psmCheckCycle);
+                    this.acm = false;
+                }
+            } else {
+                // The throw button may already have set currentThrow; otherwise the input
+                // manager's last value is read. Zero means no roll yet, and -1 asks for the dice
+                // roll animation again.
+                if (this.currentThrow <= 0)
+                    this.currentThrow = this.im.GetLTV();
+                if (this.currentThrow > 0) {
+                    this.currentState = gameplayState.gpWaitForMove;
+                    this.whatToDoReminderTime = this.whatToDoReminderDelay;
+                    this.StartCoroutine(this.showRoll(this.currentThrow.ToString(), teamName.currentTeam));
+                    this.im.ResetLTV();
+                    this.pm.AwaitSelection(this.activeTeam);
+                    flag1 = this.CheckCanStart();
+                    this.filledSelectors = this.PrepareSelectors(flag1, prep_sel_mode.psmAny);
+                    if (this.filledSelectors > 0)
+                        this.ActivateSelectors(!this.isAI, true);
+                } else if (this.currentThrow == -1) {
+                    DicePlusSystemAnimation.Instance.runRollAnimation();
+                    this.im.ResetLTV();
+                } else {
+                    // Dividing by timeScale keeps the reminder interval in real seconds when the
+                    // game is slowed or sped up.
+                    this.whatToDoReminderTime = this.whatToDoReminderTime - UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+                    if ((double)this.whatToDoReminderTime <= (double)0) {
+                        this.whatToDoReminderTime = this.whatToDoReminderDelay;
+                        DicePlusSystemAnimation.Instance.runRollAnimation();
+                    }
+                }
+            }
+            // Counted every frame in this state, so it relies on the state changing on the same
+            // frame a roll is taken. A value of 0 or below leaves the streak untouched.
+            if (this.currentThrow == 6) {
+                ++this.sixsInRow;
+                this.canReroll = true;
+            } else if (this.currentThrow > 0) {
+                this.sixsInRow = 0;
+                this.canReroll = false;
+            }
+        } else if (this.currentState == gameplayState.gpWaitForMove) {
+            bool flag2 = this.CheckCanStart();
+            // The AI moves only after AICanMove has set acm. With no move the turn passes, but
+            // only once any roll text has stopped locking moves.
+            if (!this.isAI || this.acm) {
+                if (this.filledSelectors == 0 && !this.bLockMoves)
+                    this.currentState = gameplayState.gpSelectNextTeam;
+                else {
+                    if (this.filledSelectors > 0 && this.im.didRoll())
+                        DicePlusSystemAnimation.Instance.runInteractAnimation();
+                    pionekContainer pionekContainer;
+                    // A single legal move is taken automatically for people too; AIfunct then
+                    // returns index 0.
+                    if (this.isAI || this.filledSelectors == 1 && !this.bLockMoves) {
+                        int index = this.AIfunct();
+                        pionekContainer = index != -1 ? this.selectors[index].pionek : (pionekContainer)null;
+                    } else {
+                        this.whereToGoReminderTime = this.whereToGoReminderTime - UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+                        pionekContainer = this.pm.GetLastSelection();
+                        if (!this.CheckInSelectors(pionekContainer))
+                            pionekContainer = (pionekContainer)null;
+                    }
+                    if (pionekContainer) {
+                        this.bLockMoves = false;
+                        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.pdragerPrefab);
+                        AnimationClip animationClip = this.TripPlaner(pionekContainer);
+                        if (animationClip) {
+                            gameObject.animation.AddClip(animationClip, "drag_anim");
+                            ((pionek_drager)gameObject.GetComponent(typeof(pionek_drager))).Initialize(pionekContainer.pionek_obj);
+                            this.currentState = gameplayState.gpWaitForEndMove;
+                            this.whereToGoReminderTime = this.whereToGoReminderDelay;
+                            this.ActivateSelectors(false, true);
+                        }
+                    }
+                }
+            }
+        } else if (this.currentState == gameplayState.gpSelectNextTeam) {
+            this.ActivateSelectors(false, true);
+            this.im.ResetLTV();
+            // A six grants another roll, up to three in a row, and only while the team is still
+            // playing; sixsInRow resets when the turn passes.
+            if (this.canReroll && this.sixsInRow < 3 && this.HasAvailablePawn(this.activeTeam)) {
+                this.currentState = gameplayState.gpWaitForThrow;
+                this.showTextWithAnim("BONUS_ROLL", teamName.currentTeam);
+                this.currentThrow = 0;
+                return;
+            } else
+                this.currentState = gameplayState.gpWaitForNextTeam;
+        } else if (this.currentState == gameplayState.gpWaitForNextTeam) {
+            this.waitForNextTeamDelayAccu = this.waitForNextTeamDelayAccu + UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+            if ((double)this.waitForNextTeamDelayAccu >= (double)this.waitForNextTeamDelay) {
+                this.waitForNextTeamDelayAccu = ((float)0);
+                this.sixsInRow = 0;
+                this.currentThrow = 0;
+                if (!this.activateNextTeam())
+                    this.EndGame();
+                else {
+                    this.SwitchTurn(this.activeTeam);
+                    if (this.isAI)
+                        this.AI_D_TIMER = this.AI_action_delay;
+                    else
+                        DicePlusSystemAnimation.Instance.runRollAnimation();
+                }
+            }
+        } else if (this.currentState == gameplayState.gpWaitForCamera) {
+            if (this.cameraDirector.IsReady())
+                this.currentState = gameplayState.gpWaitForThrow;
+        } else if (this.currentState == gameplayState.gpWaitForBeginPlay) {
+            this.beginPlayDelayAccu = this.beginPlayDelayAccu + UnityEngine.Time.deltaTime;
+            if ((double)this.beginPlayDelayAccu >= (double)this.beginPlayDelay) {
+                this.SwitchTurn(this.activeTeam);
+                if (this.allowPowerups)
+                    this.fm.respawnBonuses(true);
+            }
+        } else if (this.currentState == gameplayState.gpStartNewGame) {
+            this.beginNewGame();
+            return;
+        }
+        if ((double)this.whereToGoReminderTime > (double)0)
+            return;
+        int index1 = 0;
+        int length = this.selectors.Length;
+        while (index1 < length) {
+            pionki_selection pionkiSelection = this.selectors[index1];
+            if (pionkiSelection != null && pionkiSelection.bIsActive)
+                pionkiSelection.Update();
+            ++index1;
+        }
+    }
+
+    public virtual void DebugDrawCurves(player_animator pa) {
+        if (pa == null || pa.curves == null) {
+            Debug.Log((object)"EMPTY CURVE");
+        } else {
+            Vector3 vector1 = new Vector3(pa.curves[0].Evaluate(0.0f), pa.curves[1].Evaluate(0.0f), pa.curves[2].Evaluate(0.0f));
+            for (float time = 0.0f; (double)time < (double)pa.endofAnim; time = (float)((double)time + 0.0500000007450581)) {
+                Vector3 vector3 = new Vector3(pa.curves[0].Evaluate(time), pa.curves[1].Evaluate(time), pa.curves[2].Evaluate(time));
+                Debug.DrawLine(vector1, vector3, Color.red, 3f);
+                vector1 = vector3;
+            }
+        }
+    }
+
+    public virtual void ResetSlots() {
+        int index1 = 0;
+        int length1 = this.players.Length;
+        while (index1 < length1) {
+            int index2 = 0;
+            int length2 = this.players[index1].bases.Length;
+            while (index2 < length2) {
+                ((baseField)this.players[index1].bases[index2].GetComponent(typeof(baseField))).freeSlot();
+                ++index2;
+            }
+            ++index1;
+        }
+    }
+
+    /// <summary>
+    /// First unoccupied base slot of the team, or null when all are taken or the team is unknown.
+    /// </summary>
+    public virtual GameObject GetFirstFreeSlot(teamName forTeam) {
+        GameObject gameObject1 = (GameObject)null;
+        GameObject gameObject2 = (GameObject)null;
+        int index1 = 0;
+        int length1 = this.players.Length;
+        while (index1 < length1) {
+            if (this.players[index1].plName == forTeam) {
+                int index2 = 0;
+                int length2 = this.players[index1].bases.Length;
+                while (index2 < length2) {
+                    gameObject2 = this.players[index1].bases[index2];
+                    if (!((baseField)gameObject2.GetComponent(typeof(baseField))).isOcupied()) {
+                        gameObject1 = gameObject2;
+                        break;
+                    } else
+                        ++index2;
+                }
+            }
+            ++index1;
+        }
+        return gameObject1;
+    }
+
+    /// <summary>
+    /// Stopping the animation and waiting one frame lets Play restart the clip even when it is
+    /// already running. Setting textHider locks moves while the text is shown.
+    /// </summary>
+    public virtual IEnumerator showText(string aText, teamName forTeam) {
+        this.animation.Stop();
+        yield return (object)null;
+        this.animation.Play("napis_anim", PlayMode.StopAll);
+        this.textHider = this.hideTextAfter;
+        this.messageBox.ShowText(aText, 100f, this.cameraDirector.GetCameraMode(), this.activeTeam);
+    }
+
+    public virtual void showTextWithAnim(string aText, teamName forTeam) {
+        this.StartCoroutine(this.showText(aText, forTeam));
+        this.AnimDice(forTeam);
+    }
+
+    public virtual IEnumerator showRoll(string aText, teamName forTeam) {
+        this.animation.Stop();
+        yield return (object)null;
+        this.animation.Play("roll_anim", PlayMode.StopAll);
+        this.textHider = this.hideTextAfter;
+        this.messageBox.ShowText(aText, 250f, this.cameraDirector.GetCameraMode(), this.activeTeam);
+    }
+
+    /// <summary>
+    /// Resets board, pawns, bases, trophies and counters, picks the first playable team, then waits
+    /// in gpWaitForBeginPlay for the intro. Pawns of off or unknown teams are hidden and marked
+    /// unused.
+    /// </summary>
+    public virtual void beginNewGame() {
+        gameplay_manager.bGameHasFinished = false;
+        this.ActivateSelectors(false, false);
+        this.fm.resetBonuses();
+        this.DestroyTrophies();
+        this.messageBox.ResetText();
+        this.victoryCntr = 0;
+        for (int index1 = 0; index1 < this.players.Length; ++index1) {
+            teamState plState = this.players[index1].plState;
+            teamState teamState = teamState.teamPlayable;
+            if ((plState & teamState) != 0) {
+                this.activateTeam(this.players[index1].plName);
+                this.actTeamNumba = index1;
+                break;
+            }
+        }
+        // Bases are emptied before pawns are placed, so GetFirstFreeSlot hands out each slot once.
+        this.ResetSlots();
+        pionki_manager component1 = (pionki_manager)this.pionki.GetComponent(typeof(pionki_manager));
+        pionekContainer pionekContainer = (pionekContainer)null;
+        GameObject gameObject = (GameObject)null;
+        for (int index2 = 0; index2 < component1.pTable.Length; ++index2) {
+            pionekContainer = component1.pTable[index2];
+            pionekContainer.ClearAllDragers();
+            component1.pTable[index2].idleState = true;
+            pionekContainer.animation.Play("idle_001");
+            int teamNumber = this.GetTeamNumber(pionekContainer.pionek_team);
+            if (teamNumber == -1 || this.players[teamNumber].plState == teamState.teamOff) {
+                pionekContainer.pionek_obj.SetActiveRecursively(false);
+                pionekContainer.SetPawnState(pionekState.psUnused);
+            } else {
+                pionekContainer.pionek_obj.SetActiveRecursively(true);
+                pionekContainer.SetAtBaseScale();
+                gameObject = this.GetFirstFreeSlot(pionekContainer.pionek_team);
+                if (gameObject)
+                {
+                    pionekContainer.SetPawnState(pionekState.psAtBase);
+                    pionekContainer.fieldNo = 0;
+                    ((baseField)gameObject.GetComponent(typeof(baseField))).ocupySlot(pionekContainer.pionek_obj);
+                    pionekContainer.pionek_obj.transform.position = gameObject.transform.position;
+                    pionekContainer.pionek_obj.transform.rotation = CameraDirector.GetCameraAngle(pionekContainer.pionek_team) * CameraDirector.QuatY180CW;
+                    pionekContainer.defaultPosition = pionekContainer.transform.position;
+                    ((FadeComponent)pionekContainer.GetComponent(typeof(FadeComponent))).InstantShow();
+                }
+            }
+        }
+        this.im.ResetLTV();
+        if (this.isAI)
+            this.AI_D_TIMER = this.AI_action_delay;
+        else
+            this.Invoke("ShowRollAnimation", 3f);
+        this.currentThrow = 0;
+        this.sixsInRow = 0;
+        this.canReroll = false;
+        Component[] componentsInChildren = this.fields.GetComponentsInChildren(typeof(BeginPlayMapBulderJS), true);
+        int index3 = 0;
+        int length = componentsInChildren.Length;
+        while (index3 < length) {
+            Component component2 = componentsInChildren[index3];
+            (component2 as BeginPlayMapBulderJS)?.Play();
+            ++index3;
+        }
+        ((BeginPlayMapBulderJS)GameObject.Find("Diamond").GetComponent(typeof(BeginPlayMapBulderJS))).Play();
+        if (this.playerStatusOrganizer)
+            this.playerStatusOrganizer.Organize(this.players);
+        this.cameraDirector.InstantChangeCameraMode(this.cameraDirector.GetCameraMode(), true);
+        this.currentState = gameplayState.gpWaitForBeginPlay;
+        this.beginPlayDelayAccu = ((float)0);
+    }
+
+    public virtual void ShowRollAnimation() {
+        DicePlusSystemAnimation.Instance.runRollAnimation();
+    }
+
+    public virtual void throwButtonAction() {
+        if (!this.useThrowButton || this.isAI || this.currentState != gameplayState.gpWaitForThrow)
+            return;
+        if (gameplay_manager.UseSound)
+            this.audio.Play();
+        // Range with an int max excludes 35, so 0..34 mod 6 gives 1..6, with 1 through 5 slightly
+        // more likely than 6.
+        this.currentThrow = UnityEngine.Random.Range(0, 35) % 6 + 1;
+    }
+
+    public virtual bool ThrowButtonVisible() {
+        bool useThrowButton = this.useThrowButton;
+        if (useThrowButton)
+            useThrowButton = !this.isAI;
+        if (useThrowButton)
+            useThrowButton = this.currentState == gameplayState.gpWaitForThrow;
+        return useThrowButton;
+    }
+
+    public virtual void setCameraMode(camMode cm) {
+        if (this.im)
+            this.im.camera_mode = cm;
+    }
+
+    public virtual camMode getCameraMode() {
+        return !this.im ? camMode.cmRotate : this.im.camera_mode;
+    }
+
+    public virtual void AICanMove() {
+        this.acm = true;
+    }
+
+    /// <summary>
+    /// The array holds 16 trophies; one more before DestroyTrophies resets the counter throws an
+    /// index error.
+    /// </summary>
+    public virtual void AddTrophy(TrophyObject other) {
+        int index = this.trophyCounter;
+        this.trophyCounter = index + 1;
+        this.trophies[index] = other;
+    }
+
+    public virtual void DestroyTrophies() {
+        int index = 0;
+        int length = this.trophies.Length;
+        while (index < length) {
+            TrophyObject trophy = this.trophies[index];
+            if (this.trophies[index])
+                UnityEngine.Object.Destroy((UnityEngine.Object)trophy.gameObject);
+            ++index;
+        }
+        this.trophyCounter = 0;
+    }
+
+    public virtual void ShowTrophyIcon(bool bIsIcon) {
+        int index = 0;
+        int length = this.trophies.Length;
+        while (index < length) {
+            TrophyObject trophy = this.trophies[index];
+            if (trophy)
+                trophy.ShowTrophyIcon(bIsIcon);
+            ++index;
+        }
+    }
+}
