@@ -32,7 +32,7 @@ public class BeginPlayMapBulderJS : MonoBehaviour
 
     float delay;
 
-    public override void Play()
+    public virtual void Play()
     {
         animDuration = UnityEngine.Random.Range(BeginPlayMapBulderJS.animDurationRange.x, BeginPlayMapBulderJS.animDurationRange.y);
         velocityPosition = Vector3.zero;
@@ -54,7 +54,7 @@ public class BeginPlayMapBulderJS : MonoBehaviour
         StartCoroutine(CoUpdate());
     }
 
-    public override void Awake()
+    public virtual void Awake()
     {
         transformCache = transform;
         // Rest pose is captured here, before Play displaces the piece, so Play must not run before
@@ -64,7 +64,7 @@ public class BeginPlayMapBulderJS : MonoBehaviour
         joint = ((SpringJoint)GetComponent(typeof(SpringJoint)));
     }
 
-    public override IEnumerator CoUpdate()
+    public virtual IEnumerator CoUpdate()
     {
         yield return new WaitForSeconds(delay);
         // Vector3 inequality uses Unity's small tolerance, so the exact rest values are assigned
@@ -84,7 +84,7 @@ public class BeginPlayMapBulderJS : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

@@ -14,7 +14,7 @@ public class BrokenScreen : MonoBehaviour
         scaleV = 1f;
     }
 
-    public override void Start()
+    public virtual void Start()
     {
         // Copying the shared material keeps the scrolling from changing every renderer that uses
         // it.
@@ -23,7 +23,7 @@ public class BrokenScreen : MonoBehaviour
         renderer.material = brokenMaterial;
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         // At 50 fps dt is 1, so the offset grows 0.001 to 0.002 per frame (0.05 to 0.1 per second)
         // at any frame rate.
@@ -63,7 +63,7 @@ public class BrokenScreen : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

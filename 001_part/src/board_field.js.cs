@@ -167,9 +167,9 @@ public class board_field : MonoBehaviour
 	{
 		teamName fo = CheckFieldOwner();
 		if (fo == forTeam && !hasFreeSlot())
-			return fieldStatus.fsBusy;
+			return fieldStatus.fsFull;
 		if (fo != teamName.noTeam && (fo != forTeam)) {
-			return fieldStatus.fsSteppedOn;
+			return fieldStatus.fsEnemy;
 		}
 		
 		return fieldStatus.fsFree;

@@ -127,7 +127,7 @@ public class fields_manager : MonoBehaviour
 		
 		for (int i = 0; i < fieldsTable.Length; i++) {
 			board_field fs = fieldsTable[i].GetComponent<board_field>();
-			if (fs.GetFieldID(forTeam) - ffile == fno) {
+			if (fs.GetFieldID(forTeam) + ffile == fno) {
 				retV = fs.gameObject;
 				break;
 			}

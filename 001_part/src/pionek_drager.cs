@@ -211,9 +211,9 @@ public class pionek_drager : MonoBehaviour
 			{
 				objToDrag.animation.Stop();
 				objToDrag.transform.position = obj.transform.position;
-				objToDrag.animation.CrossFadeQueued("teleport-out_001", 0.25f);
+				objToDrag.animation.CrossFadeQueued("teleport-out_001", 0.25f, QueueMode.PlayNow);
 				// PlayNow starts the teleport right away, then idle follows it.
-				objToDrag.animation.CrossFadeQueued("idle_001", 0.25f, QueueMode.PlayNow);
+				objToDrag.animation.CrossFadeQueued("idle_001", 0.25f);
 				if (pc)
 				{
 					pc.fieldNo = 0;
@@ -396,7 +396,7 @@ public class pionek_drager : MonoBehaviour
 				{
 					alpha += Time.deltaTime / duration;
 					other.transform.forward = Vector3.Slerp(otherForward, lookAt, alpha);
-					objTransform.forward = Vector3.Slerp(objForward, lookAt, alpha);
+					objTransform.forward = Vector3.Slerp(objForward, -lookAt, alpha);
 					yield return new WaitForEndOfFrame();
 				}
 				// A zero direction would give no usable forward, so the final snap is skipped when

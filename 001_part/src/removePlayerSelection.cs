@@ -109,7 +109,7 @@ public class SetConfigUseSounds : MonoBehaviour
 	{
 		StartupConfig.bUseSounds = this.useSounds;
 		SetConfigUseSounds.soundSource = (AudioSource)this.mainCamera.GetComponent(typeof(AudioSource));
-		SetConfigUseSounds.soundSource.mute = this.useSounds;
+		SetConfigUseSounds.soundSource.mute = !this.useSounds;
 		AudioListener.volume = 1f;
 	}
 
