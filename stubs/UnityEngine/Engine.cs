@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>> invokes = new List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>>();
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+		static readonly Dictionary<Tuple<Type, string, bool>, MethodInfo> methods = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
 		static int frame;
 		static bool endOfFrame;
 
@@ -81,11 +82,13 @@ namespace UnityEngine
 		/// that returns IEnumerator starts as a coroutine. False where the behaviour has none.</summary>
 		internal static bool Call(MonoBehaviour mb, string name, object value = null)
 		{
-			MethodInfo m = null;
-			for (Type t = mb.GetType(); m == null && t != null; t = t.BaseType)
-				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name && x.GetParameters().Length <= 1)
-					.OrderBy(x => x.GetParameters().Length == (value == null ? 0 : 1) ? 0 : 1).FirstOrDefault();
+			var key = Tuple.Create(mb.GetType(), name, value == null);
+			MethodInfo m;
+			if (!methods.TryGetValue(key, out m))
+				for (Type t = mb.GetType(); m == null && t != null; t = t.BaseType)
+					methods[key] = m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.Where(x => x.Name == name && x.GetParameters().Length <= 1)
+						.OrderBy(x => x.GetParameters().Length == (value == null ? 0 : 1) ? 0 : 1).FirstOrDefault();
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			try
