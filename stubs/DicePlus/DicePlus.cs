@@ -19,21 +19,13 @@ public class DicePlus
 	{
 		BlinkCount++;
 		LastBlinkFace = face;
-		LastBlinkPriority = priority;
 		LastBlinkColor = color;
-		LastBlinkLedOnPeriod = ledOnPeriod;
-		LastBlinkCyclePeriod = ledCyclePeriod;
-		LastBlinkNumber = blinkNumber;
 	}
 
-	// Host: how many blinks were asked for, and the last one's arguments (face null before any).
+	// Host: how many blinks were asked for, and the last one's face (null before any) and colour.
 	public int BlinkCount { get; private set; }
 	public DicePlusConnector.LedFace? LastBlinkFace { get; private set; }
-	public int LastBlinkPriority { get; private set; }
 	public Color LastBlinkColor { get; private set; }
-	public int LastBlinkLedOnPeriod { get; private set; }
-	public int LastBlinkCyclePeriod { get; private set; }
-	public int LastBlinkNumber { get; private set; }
 
 	// Host: the die is thrown and settles on face. valid 0 is a proper roll; anything else is a
 	// rejected one (error then says so). The die's listeners hear onRoll, and, while the die is

@@ -13,6 +13,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static readonly List<Animation> animations = new List<Animation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>> invokes = new List<KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>>();
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
@@ -39,7 +40,7 @@ namespace UnityEngine
 			foreach (var inv in invokes.ToArray())
 				if (inv.Value.Value <= Time.time && invokes.Remove(inv) && inv.Key) Call(inv.Key, inv.Value.Key);
 			RunCoroutines();
-			foreach (Animation a in objects.ToArray().Where(o => o && o.activeInHierarchy).Select(o => o.GetComponent<Animation>()).Where(a => a && a.enabled).ToArray())
+			foreach (Animation a in animations.Where(a => a && a.enabled && a.gameObject.activeInHierarchy).ToArray())
 				a.Advance(Time.deltaTime);
 			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in Live().Where(m => m.GetComponent<Camera>() is Camera c && c.enabled).ToArray())
@@ -58,7 +59,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (go && go.transform.parent == null) DestroyNow(go);
-			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
+			objects.Clear(); behaviours.Clear(); animations.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
 			Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
 			keysHeld.Clear();
@@ -174,6 +175,7 @@ namespace UnityEngine
 				}
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
+				if (c is Animation a) animations.Remove(a);
 			}
 			else obj.destroyed = true;
 		}

@@ -37,6 +37,7 @@ namespace UnityEngine
 			c.go = this;
 			components.Add(c);
 			if (c is MonoBehaviour mb) Engine.behaviours.Add(mb);
+			if (c is Animation a) Engine.animations.Add(a);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

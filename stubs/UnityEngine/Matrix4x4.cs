@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Matrix4x4: a 4x4 transform/projection matrix (mRC = row R, column C; column-major index).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -10,12 +9,6 @@ namespace UnityEngine
 		public float m01, m11, m21, m31;
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
-
-		public float this[int row, int column]
-		{
-			get { return this[row + column * 4]; }
-			set { this[row + column * 4] = value; }
-		}
 
 		public float this[int index]
 		{
@@ -40,18 +33,6 @@ namespace UnityEngine
 					case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
 					default: throw new IndexOutOfRangeException("Invalid matrix index!");
 				}
-			}
-		}
-
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				m.m00 = 1f; m.m11 = 1f; m.m22 = 1f; m.m33 = 1f;
-				return m;
 			}
 		}
 
@@ -95,14 +76,6 @@ namespace UnityEngine
 			float pw = m30 * v.x + m31 * v.y + m32 * v.z + m33;
 			float inv = 1f / pw;
 			return new Vector3(px * inv, py * inv, pz * inv);
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z + m03,
-				m10 * v.x + m11 * v.y + m12 * v.z + m13,
-				m20 * v.x + m21 * v.y + m22 * v.z + m23);
 		}
 
 		public Vector3 MultiplyVector(Vector3 v)
@@ -180,14 +153,6 @@ namespace UnityEngine
 				lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
 				lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
 				lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-		}
-
-		// One row per line, tab-separated, five decimals, as Unity prints it.
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture,
-				"{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n{4:F5}\t{5:F5}\t{6:F5}\t{7:F5}\n{8:F5}\t{9:F5}\t{10:F5}\t{11:F5}\n{12:F5}\t{13:F5}\t{14:F5}\t{15:F5}\n",
-				m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
 		}
 	}
 }

@@ -104,13 +104,6 @@ namespace UnityEngine
 			return new Quaternion((float)(rx / len), (float)(ry / len), (float)(rz / len), (float)(rw / len));
 		}
 
-		// Angle in degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * 180.0 / Math.PI);
-		}
-
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			Vector3 n = axis.normalized;
@@ -122,8 +115,7 @@ namespace UnityEngine
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
-		// Rotation whose +Z points along forward and whose +Y leans towards upwards. A zero forward gives
-		// identity; a forward parallel to upwards gives the plain shortest rotation from +Z to forward.
+		// Rotation whose +Z points along forward and whose +Y leans towards upwards (zero forward: identity).
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 f = forward.normalized;

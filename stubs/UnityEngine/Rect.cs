@@ -8,13 +8,6 @@ namespace UnityEngine
 		private float m_Width;
 		private float m_Height;
 
-		public Rect(float x, float y, float width, float height)
-		{
-			m_X = x; m_Y = y; m_Width = width; m_Height = height;
-		}
-
-		public float x { get { return m_X; } set { m_X = value; } }
-		public float y { get { return m_Y; } set { m_Y = value; } }
 		public float width { get { return m_Width; } set { m_Width = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 
@@ -23,11 +16,5 @@ namespace UnityEngine
 		public float yMin { get { return m_Y; } set { float oldMax = yMax; m_Y = value; m_Height = oldMax - m_Y; } }
 		public float xMax { get { return m_X + m_Width; } set { m_Width = value - m_X; } }
 		public float yMax { get { return m_Y + m_Height; } set { m_Height = value - m_Y; } }
-
-		// Min edges inclusive, max edges exclusive.
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
 	}
 }
