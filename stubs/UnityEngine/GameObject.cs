@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool activeSelfField = true, wasActive;
 		readonly Transform tr;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { RefreshActive(); }
 		public GameObject(string name, params Type[] types) : this(name, true)
 		{
@@ -133,8 +132,6 @@ namespace UnityEngine
 			foreach (Transform child in tr.children.ToArray()) child.gameObject.RefreshActive();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
