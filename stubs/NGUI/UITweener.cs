@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UITweener (a Unity UI plug-in): base of the tweens. While enabled, each Update
-// moves its factor over `duration` seconds of game time towards 1 (forward) or 0 (reverse), applies
-// the value through OnUpdate, and at the end disables itself and sends callWhenFinished to eventReceiver.
+// moves its factor over `duration` real seconds (unscaled by Time.timeScale, as NGUI's tweens count by
+// default) towards 1 (forward) or 0 (reverse), applies the value through OnUpdate, and at the end
+// disables itself and sends callWhenFinished to eventReceiver.
 using AnimationOrTween;
 using UnityEngine;
 
@@ -12,17 +13,25 @@ public abstract class UITweener : MonoBehaviour
 	public string callWhenFinished;
 
 	float mFactor;
+	float mLastRealTime;
 	Direction mDirection = Direction.Forward;
 
 	public Direction direction { get { return mDirection; } }
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	// Protected rather than private so the engine, looking it up on the derived tween type, finds it.
+	// Protected rather than private so the engine, looking them up on the derived tween type, finds them.
+	protected void OnEnable()
+	{
+		mLastRealTime = Time.realtimeSinceStartup;
+	}
+
 	protected void Update()
 	{
 		bool forward = mDirection != Direction.Reverse;
-		float step = duration > 0f ? Time.deltaTime / duration : 1f;
+		float delta = Time.realtimeSinceStartup - mLastRealTime;
+		mLastRealTime = Time.realtimeSinceStartup;
+		float step = duration > 0f ? delta / duration : 1f;
 		mFactor += forward ? step : -step;
 		if (forward ? mFactor >= 1f : mFactor <= 0f) Finish();
 		else Sample(mFactor, false);
