@@ -244,6 +244,14 @@ public class CameraTests : IDisposable
 		pinch(-100f);
 		Parts.Run(2f);
 		Assert.True(Near(camera.localPosition, new Vector3(0f, 0f, -10f)));
+		// A pause (timeScale 0) holds the view still, and the zoom goes on after it.
+		Time.timeScale = 0f;
+		pinch(50f);
+		Parts.Run(0.5f);
+		Assert.True(Near(camera.localPosition, new Vector3(0f, 0f, -10f)) && rig.localRotation == Quaternion.Euler(80f, 315f, 0f));
+		Time.timeScale = 1f;
+		Parts.Run(2f);
+		Assert.True(Near(camera.localPosition, new Vector3(0f, 0f, -5f)));
 	}
 
 	[Fact]

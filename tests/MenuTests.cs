@@ -114,6 +114,10 @@ public class MenuTests : IDisposable
 		Parts.Click(toAbout);
 		Parts.Run(0.2f);
 		Parts.Click(hide);
+		// A pause (timeScale 0) on the way leaves the key working.
+		Time.timeScale = 0f;
+		Parts.Run(0.1f);
+		Time.timeScale = 1f;
 
 		// A press holds the key for three frames.
 		Action press = () => {

@@ -290,7 +290,11 @@ public class PlayTests : IDisposable
 		PutBonus(0, BType.btF3, Field(0, 5));
 		GameObject bonus = Fm.usedBonuses[0].bonus;
 		Place(0, 2);
-		Roll(3);
+		Throw(3);
+		// The move books the pawn off the field it left at once, though a bonus restarted the walk.
+		Assert.True(Run(() => gm.currentState == gameplayState.gpWaitForEndMove, 5f));
+		Assert.DoesNotContain(pawns[0].gameObject, Field(0, 2).sloty);
+		Settle();
 		AssertOn(0, 8);
 		Assert.Contains(Language.Get("3_MOVE_UP"), shown);
 		Assert.False(bonus || Field(0, 5).bonusSlot);

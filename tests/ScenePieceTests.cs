@@ -161,6 +161,10 @@ public class ScenePieceTests : IDisposable
 		sound.audio.Play();
 		scene.SetActive(true);
 
+		// A pause (timeScale 0) at the start holds the floater still.
+		Time.timeScale = 0f;
+		Parts.Run(0.1f);
+		Time.timeScale = 1f;
 		Engine.RunFrame(0.05f);
 		mover.MoveTo(new Vector3(0f, 2f, 0f), 0.2f);
 		mover.RotateTo(Quaternion.Euler(0f, 90f, 0f), 0.2f);

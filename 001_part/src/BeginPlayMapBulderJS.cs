@@ -12,7 +12,7 @@ public class BeginPlayMapBulderJS : MonoBehaviour
     public static Vector2 offsetRange = new Vector2(4f, 8f);
 
     [NonSerialized]
-    public static Vector2 startupScale = new Vector3(0.001f, 0.001f, 0.001f);
+    public static Vector3 startupScale = new Vector3(0.001f, 0.001f, 0.001f);
 
     float animDuration;
 

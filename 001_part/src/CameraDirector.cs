@@ -418,9 +418,9 @@ public class CameraDirector : MonoBehaviour {
 		waitTimeCounter 			+= Time.deltaTime;
 		if (cameraMode == CameraMode.CM_FreeLook) {
 			// Dividing by timeScale makes the smoothing run at real-time speed regardless of slow
-			// motion; a timeScale of 0 divides by zero.
+			// motion; it stands still when time is paused.
 			freeLookCameraZoom = Mathf.SmoothDamp(freeLookCameraZoom, freeLookCameraTargetZoom, ref freeLookCameraZoomVelocity, 
-				freeLookCameraZoomSmooth, Mathf.Infinity, Time.deltaTime / Time.timeScale);
+				freeLookCameraZoomSmooth, Mathf.Infinity, Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale);
 			if (cameraInterp) {
 				// Free-look zoom is applied as distance straight back along the camera's local -Z.
 				cameraInterp.transform.localPosition = new Vector3(0f, 0f, -freeLookCameraZoom);
@@ -431,15 +431,15 @@ public class CameraDirector : MonoBehaviour {
 			if (bFreeLookCameraUnlocked) {
 				freeLookCameraAngles.x = Mathf.SmoothDampAngle(freeLookCameraAngles.x, freeLookCameraTargetAngles.x, 
 					ref freeLookCameraAnglesVelocity.x, freeLookCameraRotationSmooth, 
-					Mathf.Infinity, Time.deltaTime / Time.timeScale);
+					Mathf.Infinity, Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale);
 				// Yaw uses plain SmoothDamp rather than SmoothDampAngle, so target yaw can grow
 				// past 360 from repeated drags without wrapping.
 				freeLookCameraAngles.y = Mathf.SmoothDamp(freeLookCameraAngles.y, freeLookCameraTargetAngles.y, 
 					ref freeLookCameraAnglesVelocity.y, freeLookCameraRotationSmooth, 
-					Mathf.Infinity, Time.deltaTime / Time.timeScale);
+					Mathf.Infinity, Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale);
 				freeLookCameraAngles.z = Mathf.SmoothDampAngle(freeLookCameraAngles.z, freeLookCameraTargetAngles.z, 
 					ref freeLookCameraAnglesVelocity.z, freeLookCameraRotationSmooth, 
-					Mathf.Infinity, Time.deltaTime / Time.timeScale);
+					Mathf.Infinity, Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale);
 				Quaternion rotation = Quaternion.Euler(freeLookCameraAngles);
 				foreach (TransformInterpJS iTransform in rotators) {
 					if (iTransform) {

@@ -44,9 +44,9 @@ public class CameraModeButtonsShuffle : MonoBehaviour
         this.Shuffle(cameraDirector.GetCameraMode());
     }
     public virtual void Update() {
-        // Divides by timeScale so the countdown runs in real time; a timeScale of zero gives a
-        // division by zero.
-        autoHideDeltaTime -= Time.deltaTime / Time.timeScale;
+        // Divides by timeScale so the countdown runs in real time; it stands still when time is
+        // paused.
+        autoHideDeltaTime -= Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale;
         // Sends itself a click to hide once the delay runs out, only while the buttons are shown.
         if (!bHidden && !(autoHideDeltaTime > 0)) gameObject.SendMessage("OnClick", ((object)(null)), SendMessageOptions.DontRequireReceiver);
     }

@@ -25,8 +25,7 @@ public class FloatingObject : MonoBehaviour
     }
     public virtual void Update() {
         cachedTransform.localPosition = startupLocation + new Vector3(Mathf.Sin(time * speed.x + phase.x) * offset.x, Mathf.Sin(time * speed.y + phase.y) * offset.y, 0);
-        // Uses real time, so the motion ignores slow motion; a timeScale of zero gives a division
-        // by zero.
-        time += Time.deltaTime / Time.timeScale;
+        // Uses real time, so the motion ignores slow motion, and stands still when time is paused.
+        time += Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale;
     }
 }

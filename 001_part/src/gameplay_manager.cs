@@ -854,9 +854,9 @@ public class gameplay_manager : MonoBehaviour
                     }
                 }
             }
-            // The old field is looked up with num3, which a redirecting bonus has already moved to
-            // the bonus field, so this frees the slot on the last field the walk restarted from.
-            GameObject field2 = this.fm.GetField(this.activeTeam, num3);
+            // The old field is looked up with pc.fieldNo, which still names the field the move
+            // started from even when a redirecting bonus restarted the walk.
+            GameObject field2 = this.fm.GetField(this.activeTeam, pc.fieldNo);
             if (field2)
                 ((board_field)field2.GetComponent(typeof(board_field))).freeSlotContaining(pc.pionek_obj);
             if (boardField1)
@@ -998,7 +998,7 @@ public class gameplay_manager : MonoBehaviour
                 } else {
                     // Dividing by timeScale keeps the reminder interval in real seconds when the
                     // game is slowed or sped up.
-                    this.whatToDoReminderTime = this.whatToDoReminderTime - UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+                    this.whatToDoReminderTime = this.whatToDoReminderTime - (Mathf.Approximately(0, UnityEngine.Time.timeScale) ? 0 : UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
                     if ((double)this.whatToDoReminderTime <= (double)0) {
                         this.whatToDoReminderTime = this.whatToDoReminderDelay;
                         DicePlusSystemAnimation.Instance.runRollAnimation();
@@ -1031,7 +1031,7 @@ public class gameplay_manager : MonoBehaviour
                         int index = this.AIfunct();
                         pionekContainer = index != -1 ? this.selectors[index].pionek : (pionekContainer)null;
                     } else {
-                        this.whereToGoReminderTime = this.whereToGoReminderTime - UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+                        this.whereToGoReminderTime = this.whereToGoReminderTime - (Mathf.Approximately(0, UnityEngine.Time.timeScale) ? 0 : UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
                         pionekContainer = this.pm.GetLastSelection();
                         if (!this.CheckInSelectors(pionekContainer))
                             pionekContainer = (pionekContainer)null;
@@ -1063,7 +1063,7 @@ public class gameplay_manager : MonoBehaviour
             } else
                 this.currentState = gameplayState.gpWaitForNextTeam;
         } else if (this.currentState == gameplayState.gpWaitForNextTeam) {
-            this.waitForNextTeamDelayAccu = this.waitForNextTeamDelayAccu + UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale;
+            this.waitForNextTeamDelayAccu = this.waitForNextTeamDelayAccu + (Mathf.Approximately(0, UnityEngine.Time.timeScale) ? 0 : UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
             if ((double)this.waitForNextTeamDelayAccu >= (double)this.waitForNextTeamDelay) {
                 this.waitForNextTeamDelayAccu = ((float)0);
                 this.sixsInRow = 0;
@@ -1266,9 +1266,8 @@ public class gameplay_manager : MonoBehaviour
             return;
         if (gameplay_manager.UseSound)
             this.audio.Play();
-        // Range with an int max excludes 35, so 0..34 mod 6 gives 1..6, with 1 through 5 slightly
-        // more likely than 6.
-        this.currentThrow = UnityEngine.Random.Range(0, 35) % 6 + 1;
+        // Range with an int max excludes 36, so 0..35 mod 6 gives 1..6, each six times.
+        this.currentThrow = UnityEngine.Random.Range(0, 36) % 6 + 1;
     }
 
     public virtual bool ThrowButtonVisible() {

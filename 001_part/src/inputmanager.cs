@@ -139,8 +139,8 @@ public class InputManager : EmptyDicePlusListener, IDicePlusConnectorListener {
     {
     
     // Dividing by timeScale makes the back-button delay count real time even when the game is
-    // slowed.
-    backButtonWaitTime += Time.deltaTime/Time.timeScale;
+    // slowed; it stands still when time is paused.
+    backButtonWaitTime += Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime/Time.timeScale;
     
      // GetKey stays true while the key is held, so the 0.25 s wait keeps one press from stepping
      // back through several pages.

@@ -57,9 +57,9 @@ public class pionki_selection {
 		switch(arcAnimState){
 		case AnimState.AS_BeginPlay :
 		{
-			// Elapsed time is divided by timeScale so the delay runs in real seconds; a timeScale
-			// of 0 would make this divide by zero.
-			arcAnimPlayDelayTime+=Time.deltaTime/Time.timeScale;
+			// Elapsed time is divided by timeScale so the delay runs in real seconds, and stands
+			// still when time is paused.
+			arcAnimPlayDelayTime+=(Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime/Time.timeScale);
 			if(arcAnimPlayDelayTime>=arcAnimPlayDelay)
 			{
 				arrowHead.SetActive(true);
@@ -69,7 +69,7 @@ public class pionki_selection {
 		}break;
 		case AnimState.AS_Hide :
 		{
-			arcSection.x+=arcAnimSpeed*Time.deltaTime/Time.timeScale;
+			arcSection.x+=arcAnimSpeed*(Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime/Time.timeScale);
 			if(arcSection.x>=1)
 			{
 				// Reaching the end of the hide phase stops this arc; the next arc was already
@@ -79,7 +79,7 @@ public class pionki_selection {
 		}break;
 		case AnimState.AS_Show :
 		{
-			arcSection.y+=arcAnimSpeed*Time.deltaTime/Time.timeScale;
+			arcSection.y+=arcAnimSpeed*(Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime/Time.timeScale);
 			if(arcSection.y>=1)
 			{
 				arcSection.y=Mathf.Clamp01(arcSection.y);
@@ -88,7 +88,7 @@ public class pionki_selection {
 		}break;
 		case AnimState.AS_Wait :
 		{
-			arcAnimWaitTime+=Time.deltaTime/Time.timeScale;
+			arcAnimWaitTime+=(Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime/Time.timeScale);
 			if(arcAnimWaitTime>=arcAnimWait)
 			{
 				arcAnimState=AnimState.AS_Hide;
