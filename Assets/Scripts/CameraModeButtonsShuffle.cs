@@ -48,7 +48,7 @@ public class CameraModeButtonsShuffle : MonoBehaviour
         // paused.
         autoHideDeltaTime -= Mathf.Approximately(0, Time.timeScale) ? 0 : Time.deltaTime / Time.timeScale;
         // Sends itself a click to hide once the delay runs out, only while the buttons are shown.
-        if (!bHidden && !(autoHideDeltaTime > 0)) gameObject.SendMessage("OnClick", ((object)(null)), SendMessageOptions.DontRequireReceiver);
+        if (!bHidden && !(autoHideDeltaTime > 0)) gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
     }
     /// <summary>
     /// The current mode gets depth initialDepth + buttons.Length, and the rest count up from

@@ -14,7 +14,7 @@ public class ChangeCameraModeButton : MonoBehaviour
     public virtual void OnClick() {
         if (bAllowChangeMode) cameraDirector.ChangeCameraMode(mode);
         // Passes the click on so the button group toggles as well.
-        if (targetButton) targetButton.SendMessage("OnClick", ((object)(null)), SendMessageOptions.DontRequireReceiver);
+        if (targetButton) targetButton.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
     }
     /// <summary>
     /// After the reverse (hide) tween, only the button for the active mode stays visible.

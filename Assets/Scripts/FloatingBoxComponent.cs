@@ -17,7 +17,7 @@ public class FloatingBoxComponent : MonoBehaviour
     public virtual void Update() {
         // Converts pixels to UI units at half scale, so the rectangle is centred on zero. With
         // manualHeight 720 and a screen 1080 pixels high, the factor is 0.333.
-        float factor = ((float)(uiRoot.manualHeight + 0)) / Screen.height * 0.5f;
+        float factor = (float)uiRoot.manualHeight / Screen.height * 0.5f;
         Rect rect;
         rect = new Rect();
         rect.xMax = Screen.width * factor;

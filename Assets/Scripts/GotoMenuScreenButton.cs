@@ -32,7 +32,7 @@ public class GotoMenuScreenButton : MonoBehaviour
     public virtual IEnumerator SwitchScreen() {
         // With no target, the click closes the menu instead.
         if (!target) {
-            hideMenuAbstractButton.SendMessage("OnClick", ((object)(null)), SendMessageOptions.DontRequireReceiver);
+            hideMenuAbstractButton.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
             yield break;
         }
         if (hideResume) resumeLabel.enabled = false;
@@ -41,7 +41,7 @@ public class GotoMenuScreenButton : MonoBehaviour
         // animation.
         if (!mainMenu.activeSelf) {
             bInstantShow = true;
-            showMenuAbstractButton.SendMessage("OnClick", ((object)(null)), SendMessageOptions.DontRequireReceiver);
+            showMenuAbstractButton.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         }
         var currentMenuScreen = MenuScreen.GetCurrentMenuScreen();
         if (currentMenuScreen && currentMenuScreen != target) {

@@ -27,7 +27,7 @@ public class MenuScreen : MonoBehaviour
                     tweens[index].Play(bShow);
                     // The tween is sampled at 1 when showing and 0 when hiding.
                     tweens[index].Sample(!bShow ? 0 : 1, true);
-                    if (tweens[index].eventReceiver != null && tweens[index].callWhenFinished != null && tweens[index].callWhenFinished.Length != 0) tweens[index].eventReceiver.SendMessage(tweens[index].callWhenFinished, ((object)(tweens[index])), SendMessageOptions.DontRequireReceiver);
+                    if (tweens[index].eventReceiver != null && tweens[index].callWhenFinished != null && tweens[index].callWhenFinished.Length != 0) tweens[index].eventReceiver.SendMessage(tweens[index].callWhenFinished, tweens[index], SendMessageOptions.DontRequireReceiver);
                     tweens[index].enabled = false;
                 }
             }
@@ -41,7 +41,7 @@ public class MenuScreen : MonoBehaviour
         if (bShow) currentMenuScreen = this;
         bIsShown = bShow;
         // Lets other components on the screen react to it being shown or hidden.
-        gameObject.SendMessage("OnShowMenuScreen", ((object)(bShow)), SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage("OnShowMenuScreen", bShow, SendMessageOptions.DontRequireReceiver);
     }
     public virtual void Start() {
         // The tweener list is gathered only here, so tweens added later are not controlled.

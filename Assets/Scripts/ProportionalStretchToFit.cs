@@ -14,14 +14,14 @@ public class ProportionalStretchToFit : MonoBehaviour
         if (Screen.width >= Screen.height) {
             // Landscape: width becomes Screen.width and height scales by the same ratio. For
             // example, 2 by 1 on a 1280-pixel-wide screen becomes 1280 by 640.
-            localScale.y = localScale.y * (((float)(Screen.width + 0)) / localScale.x);
+            localScale.y = localScale.y * ((float)Screen.width / localScale.x);
             localScale.x = Screen.width;
         } else {
-            localScale.x = localScale.x * (((float)(Screen.height + 0)) / localScale.y);
+            localScale.x = localScale.x * ((float)Screen.height / localScale.y);
             localScale.y = Screen.height;
         }
         // Converts from pixels to the UI root's virtual height units.
-        float scale = root.activeHeight / ((float)(Screen.height + 0));
+        float scale = root.activeHeight / (float)Screen.height;
         localScale.x = localScale.x * scale;
         localScale.y = localScale.y * scale;
         transform.localScale = localScale;

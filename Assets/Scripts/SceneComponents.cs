@@ -6,11 +6,11 @@ public class SetConfigGameSpeed : MonoBehaviour
 {
 	public virtual void OnClick()
 	{
-		StartupConfig.gameSpeed = (float)this.speed;
-		Time.timeScale = (float)this.speed;
+		StartupConfig.gameSpeed = this.speed;
+		Time.timeScale = this.speed;
 		// Scales the physics step with the time scale so physics still runs 50 steps per real
 		// second: speed 2 gives 0.04.
-		Time.fixedDeltaTime = 0.02f * (float)this.speed;
+		Time.fixedDeltaTime = 0.02f * this.speed;
 	}
 
 	public float speed;

@@ -21,7 +21,7 @@ public class ShowFps : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		this.lastInterval = (double) Time.realtimeSinceStartup;
+		this.lastInterval = Time.realtimeSinceStartup;
 		this.frames = 0;
 	}
 	
@@ -39,22 +39,22 @@ public class ShowFps : MonoBehaviour
 		float realtimeSinceStartup = Time.realtimeSinceStartup;
 		// Refresh once more than updateInterval seconds of real time have passed, so the readout
 		// is unaffected by Time.timeScale.
-		if (!((double) realtimeSinceStartup <= this.lastInterval + (double) this.updateInterval))
+		if (!(realtimeSinceStartup <= this.lastInterval + this.updateInterval))
 		{
 			if (!this.gui)
 			{
 				GameObject me = new GameObject("FPS Display", new Type[] { typeof(GUIText) });
 				// Hidden and never saved, so OnDisable destroys it explicitly.
 				me.hideFlags = HideFlags.HideAndDontSave;
-				me.transform.position = new Vector3((float) 0, (float) 0, (float) 0);
+				me.transform.position = Vector3.zero;
 				this.gui = me.guiText;
-				this.gui.pixelOffset = new Vector2((float) 5, (float) (Screen.height - 55));
+				this.gui.pixelOffset = new Vector2(5f, Screen.height - 55);
 			}
 			// Average over the window, e.g. 75 frames in 1.25 s gives "60.00FPS".
-			float fps = (float) ((double) this.frames / ((double) realtimeSinceStartup - this.lastInterval));
+			float fps = (float) (this.frames / (realtimeSinceStartup - this.lastInterval));
 			this.gui.text = RuntimeServices.op_Addition(fps.ToString("f2"), "FPS");
 			this.frames = 0;
-			this.lastInterval = (double) realtimeSinceStartup;
+			this.lastInterval = realtimeSinceStartup;
 		}
 	}
 	

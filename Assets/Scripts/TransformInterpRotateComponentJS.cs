@@ -29,8 +29,8 @@ public class TransformInterpRotateComponentJS : MonoBehaviour
 		this.destinationRotation = inDestinationRotation;
 		// Slerp runs from the rotation at Play time, eased by a 0 to 1 progress value.
 		this.startupRotation = this.transformCache.localRotation;
-		this.step = (float) 0;
-		this.velocity = (float) 0;
+		this.step = 0f;
+		this.velocity = 0f;
 	}
 	
 	public virtual void Stop()

@@ -177,7 +177,7 @@ public class pionekContainer : MonoBehaviour
 	{
 		int mask = (int)pionek_state;
 		int result = (mask & ((int)(pionekState.psAtBase | pionekState.psAtField)));
-		return result != (int)0;
+		return result != 0;
 	}
 
 	public virtual void updateField(int fno)

@@ -257,7 +257,7 @@ public class pionek_drager : MonoBehaviour
 			{
 				pc.fieldNo = 0;
 				pc.SetPawnState( pionekState.psFinished );
-				(pc.gameObject as GameObject).SetActive(false);
+				pc.gameObject.SetActive(false);
 			}
 			baseField bf = (baseField) obj.GetComponent(typeof(baseField));
 			if (bf)

@@ -209,7 +209,7 @@ public class pionki_manager : MonoBehaviour
 			// Random 15-30 timeout
 			timeToGetBored = (Random.value) * minBoredDelay + minBoredDelay;
 			// Try to trigger random bored pawn
-			int randomPawno = UnityEngine.Random.Range( 0, ((System.Array)pTable).Length ) ;
+			int randomPawno = UnityEngine.Random.Range( 0, pTable.Length ) ;
 			pionekContainer pito = pTable[randomPawno];
 			// Trigger only if idling...
 			if (pito.pionek_obj.animation.IsPlaying("idle_001"))

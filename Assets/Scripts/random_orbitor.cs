@@ -26,7 +26,7 @@ public class random_orbitor : MonoBehaviour
 		// Each object gets a random speed between 0 and orbitorScale degrees per second.
 		curOrbitor += orbitorVal * Time.deltaTime;
 		Quaternion curRot = Quaternion.Euler(0, curOrbitor, 0);
-		this.transform.position = (Quaternion) curRot * orbitorDir;
+		this.transform.position = curRot * orbitorDir;
 		
 	}
 
