@@ -56,11 +56,10 @@ public class CameraModeButtonsShuffle : MonoBehaviour
     /// get 10, 11 and 12.
     /// </summary>
     private void Shuffle(CameraMode mode) {
-        var preButtonsDepth = initialDepth;
+        var nextOtherDepth = initialDepth;
         for (int i = 0; i < buttons.Length; i++) {
             var buttonInfo = buttons[i];
-            var button = buttonInfo.button;
-            button.depth = buttonInfo.mode == mode ? (initialDepth + buttons.Length) : preButtonsDepth++;
+            buttonInfo.button.depth = buttonInfo.mode == mode ? (initialDepth + buttons.Length) : nextOtherDepth++;
         }
     }
 }

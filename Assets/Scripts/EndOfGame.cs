@@ -11,21 +11,20 @@ public class EndOfGame : MonoBehaviour
     public PlayerRankActivator[] rankActivators;
     public GameObject resumeButton;
     public virtual void ShowStatsScreen(gameplay_manager gm) {
-        var bTemp = false;
+        var bAnyFinished = false;
         // Always covers four players. A finished player gets place finishedAt + 1, an off player
         // gets 0 (no rank, dark status), and anyone else gets 5.
         for (int i = 0; i <= 3; i++) {
-            var ri = i;
-            if (gm.players[ri].plState == teamState.teamFinished) {
-                rankActivators[ri].SetActive(gm.players[ri].finishedAt + 1);
-                bTemp = true;
-            } else if (gm.players[ri].plState == teamState.teamOff) rankActivators[ri].SetActive(0); else rankActivators[ri].SetActive(5);
+            if (gm.players[i].plState == teamState.teamFinished) {
+                rankActivators[i].SetActive(gm.players[i].finishedAt + 1);
+                bAnyFinished = true;
+            } else if (gm.players[i].plState == teamState.teamOff) rankActivators[i].SetActive(0); else rankActivators[i].SetActive(5);
         }
         // If nobody was marked finished, the team that the finished-team lookup returns is shown
         // as first; -1 means no team.
-        if (!bTemp) {
-            var firstFree = gm.pm.FindFirstFinishedTeamIndex();
-            if (firstFree != -1) rankActivators[firstFree].SetActive(1);
+        if (!bAnyFinished) {
+            var firstFinished = gm.pm.FindFirstFinishedTeamIndex();
+            if (firstFinished != -1) rankActivators[firstFinished].SetActive(1);
         }
         if (gotoScreenButton) StartCoroutine_Auto(gotoScreenButton.SwitchScreen());
         // Hides the resume button like the startup hide, but leaves its label as it is.

@@ -29,27 +29,27 @@ public class FloatingBoxComponent : MonoBehaviour
         // Maps a viewport value of 0 to 1 onto the range -half to +half of the rectangle.
         var screenPoint = new Vector3((pointInWorld.x - 0.5f) * rect.width, (pointInWorld.y - 0.5f) * rect.height, 0);
         if (clampMode == ClampMode.CM_AttachToEdge) {
-            float cy;
-            if (!(screenPoint.x >= 0)) cy = -localScale.x; else cy = localScale.x;
-            float cz;
-            if (!(screenPoint.y >= 0)) cz = -localScale.y; else cz = localScale.y;
-            var tempV1 = new Vector3(cy, cz, 0);
+            float cornerX;
+            if (!(screenPoint.x >= 0)) cornerX = -localScale.x; else cornerX = localScale.x;
+            float cornerY;
+            if (!(screenPoint.y >= 0)) cornerY = -localScale.y; else cornerY = localScale.y;
+            var corner = new Vector3(cornerX, cornerY, 0);
             // Compares the angle of the point with the angle of the corner diagonal to decide
             // whether it leaves through the top/bottom edge or a side edge.
-            var dot0 = Mathf.Abs(Vector3.Dot(Vector3.Normalize(screenPoint + tempV1), UpVector));
+            var dot0 = Mathf.Abs(Vector3.Dot(Vector3.Normalize(screenPoint + corner), UpVector));
             var dot1 = Vector3.Dot(Vector3.Normalize(new Vector3(rect.xMax, rect.yMax, 0)), UpVector);
-            float tempA = 0;
+            float ratio = 0;
             if (!(dot0 <= dot1)) {
                 // Keeps the direction from the centre while pinning y to the edge; a y of 0 here
                 // would divide by zero.
-                tempA = screenPoint.x / screenPoint.y;
+                ratio = screenPoint.x / screenPoint.y;
                 screenPoint.y = screenPoint.y >= 0 ? rect.yMax - localScale.y : rect.yMin + localScale.y;
-                screenPoint.x = tempA * screenPoint.y;
+                screenPoint.x = ratio * screenPoint.y;
             } else {
                 // Same idea for the side edges: x is pinned and y is scaled along the same ray.
-                tempA = screenPoint.y / screenPoint.x;
+                ratio = screenPoint.y / screenPoint.x;
                 screenPoint.x = screenPoint.x >= 0 ? rect.xMax - localScale.x : rect.xMin + localScale.x;
-                screenPoint.y = tempA * screenPoint.x;
+                screenPoint.y = ratio * screenPoint.x;
             }
         } else if (clampMode == ClampMode.CM_Clamp) {
             // The half-size of the box is inset so the whole box stays inside the screen.

@@ -40,22 +40,22 @@ public class HowToPlayTipsManager : MonoBehaviour
         if (--currentTipNum < 0) currentTipNum = tips.Length - 1;
         this.ActivateTip(currentTipNum);
     }
-    public virtual void ActivateTip(int num) {
+    public virtual void ActivateTip(int tipIndex) {
         for (int i = 0; i < buttons.Length; i++) {
-            buttons[i].active.SetActive(i == num);
-            buttons[i].inactive.SetActive(!(i == num));
+            buttons[i].active.SetActive(i == tipIndex);
+            buttons[i].inactive.SetActive(!(i == tipIndex));
         }
         for (int i = 0; i < tips.Length; i++) {
             // The tip is activated before its tweens play forward. The others play in reverse and
             // keep their own activation, so a tween finish handler can hide them.
-            if (i == num) tips[i].gameObject.SetActive(true);
+            if (i == tipIndex) tips[i].gameObject.SetActive(true);
             {
                 var index = 0;
                 var tweens = tips[i].tweens;
-                for (int count = tweens.Length; index < count; index++) tweens[index].Play(i == num);
+                for (int count = tweens.Length; index < count; index++) tweens[index].Play(i == tipIndex);
             }
         }
-        currentTipNum = num;
+        currentTipNum = tipIndex;
     }
     /// <summary>
     /// Re-shows the last chosen tip, so reopening the screen keeps the reader's place.

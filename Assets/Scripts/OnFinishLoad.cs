@@ -13,9 +13,8 @@ public class OnFinishLoad : MonoBehaviour
         UITweener tweener;
         {
             var index = 0;
-            var components = tweens;
             for (int count = tweens.Length; index < count; index++) {
-                tweener = ((components[index]) as UITweener);
+                tweener = tweens[index] as UITweener;
                 if (tweener != null && tweener.tweenGroup == 0) {
                     tweener.Reset();
                     tweener.Play(true);

@@ -17,8 +17,7 @@ public class PlayerStatusOrganizer : MonoBehaviour
         var totalActive = 0;
         {
             var index = 0;
-            var allPlayers = players;
-            for (int count = players.Length; index < count; index++) if (allPlayers[index].plState != teamState.teamOff) totalActive++;
+            for (int count = players.Length; index < count; index++) if (players[index].plState != teamState.teamOff) totalActive++;
         }
         var totalWidth = offset * totalActive;
         var sz = buttonCollider.size;
@@ -27,19 +26,19 @@ public class PlayerStatusOrganizer : MonoBehaviour
         // With 3 active players, an offset of 40 and a start of 0, the icons sit at -60, -20 and
         // 20; the collider is 120 units tall.
         float localStartY = startupPosition - offset * totalActive * 0.5f;
-        var iIterator = 0;
+        var shownCount = 0;
         // Indexes players, edges and statusIcons by the same i, so they need at least
         // statusIcons.Length entries.
         for (int i = 0; i < statusIcons.Length; i++) if (players[i].plState == teamState.teamOff) {
             edges[i].SetActive(false);
             statusIcons[i].gameObject.SetActive(false);
         } else {
-            var tempV = new Vector3(0f, localStartY + offset * iIterator++, 0);
+            var iconPosition = new Vector3(0f, localStartY + offset * shownCount++, 0);
             edges[i].SetActive(true);
-            edges[i].transform.localPosition = tempV;
+            edges[i].transform.localPosition = iconPosition;
             statusIcons[i].gameObject.SetActive(true);
             statusIcons[i].SetPlayerIcon(players[i].plState == teamState.teamHuman);
-            statusIcons[i].transform.localPosition = tempV;
+            statusIcons[i].transform.localPosition = iconPosition;
         }
     }
 }

@@ -39,19 +39,19 @@ public class SetConfigPlayerMode : MonoBehaviour
 	public virtual void OnClick()
 	{
 		StartupConfig.playerMode[this.team] = this.mode;
-		int num = 0;
+		int activeTeams = 0;
 		foreach (teamState state in StartupConfig.playerMode)
 		{
 			if (state != teamState.teamOff)
 			{
-				num++;
+				activeTeams++;
 			}
 		}
 		// The start button needs at least two teams that are not off; otherwise its collider is
 		// disabled and it slides 800 units down, out of view.
-		startButton.collider.enabled = (num > 1);
+		startButton.collider.enabled = (activeTeams > 1);
 		// Reuses the duration set on the button's own tween.
-		TweenPosition.Begin(startButton, startButtonTween.duration, (num <= 1) ? new Vector3(0f, -800f, 0f) : Vector3.zero);
+		TweenPosition.Begin(startButton, startButtonTween.duration, (activeTeams <= 1) ? new Vector3(0f, -800f, 0f) : Vector3.zero);
 	}
 
 	public teamState mode;
@@ -136,11 +136,11 @@ public class StretchClippingRectToSize : MonoBehaviour
 	{
 		if (this.source != null && this.target != null)
 		{
-			Vector4 vector = this.target.clipRange;
+			Vector4 clipRange = this.target.clipRange;
 			Vector3 localScale = this.source.transform.localScale;
 			// Assigns only on change, so the panel is not touched every frame; LateUpdate sees
 			// scale changes made during Update.
-			if (vector.z != localScale.x || vector.w != localScale.y)
+			if (clipRange.z != localScale.x || clipRange.w != localScale.y)
 			{
 				// z and w are the clip size and x and y its centre, so the area stays centred at
 				// the panel origin.
@@ -342,15 +342,15 @@ public class ObliqueNear : MonoBehaviour
 	{
 		// The sign of each clip-plane component picks the frustum corner farthest from the plane;
 		// unprojecting it gives the point that must still land on the far plane.
-		Vector4 rhs = projection.inverse * new Vector4(Mathf.Sign(clipPlane.x), Mathf.Sign(clipPlane.y), 1f, 1f);
+		Vector4 farCorner = projection.inverse * new Vector4(Mathf.Sign(clipPlane.x), Mathf.Sign(clipPlane.y), 1f, 1f);
 		// Scales the plane so that corner maps to depth 1, keeping the far plane in place.
-		Vector4 vector = clipPlane * (2f / Vector4.Dot(clipPlane, rhs));
+		Vector4 scaledPlane = clipPlane * (2f / Vector4.Dot(clipPlane, farCorner));
 		// Indices 2, 6, 10 and 14 are the third row of the column-major matrix; replacing it with
 		// plane minus fourth row turns the near plane into clipPlane.
-		projection[2] = vector.x - projection[3];
-		projection[6] = vector.y - projection[7];
-		projection[10] = vector.z - projection[11];
-		projection[14] = vector.w - projection[15];
+		projection[2] = scaledPlane.x - projection[3];
+		projection[6] = scaledPlane.y - projection[7];
+		projection[10] = scaledPlane.z - projection[11];
+		projection[14] = scaledPlane.w - projection[15];
 		return projection;
 	}
 
@@ -360,14 +360,14 @@ public class ObliqueNear : MonoBehaviour
 		Matrix4x4 worldToCameraMatrix = base.camera.worldToCameraMatrix;
 		// The plane is built in camera space, because the projection matrix works on camera-space
 		// points.
-		Vector3 rhs = worldToCameraMatrix.MultiplyPoint(this.plane.position);
-		Vector3 vector = worldToCameraMatrix.MultiplyVector(-Vector3.up);
-		vector.Normalize();
-		Vector4 vector2 = vector;
+		Vector3 planePosition = worldToCameraMatrix.MultiplyPoint(this.plane.position);
+		Vector3 planeNormal = worldToCameraMatrix.MultiplyVector(-Vector3.up);
+		planeNormal.Normalize();
+		Vector4 cameraSpacePlane = planeNormal;
 		// Plane equation n·p + w = 0 through the plane's position, with its normal along the
 		// transform's world down direction.
-		vector2.w = -Vector3.Dot(vector, rhs);
-		base.camera.projectionMatrix = this.CalculateObliqueMatrix(projectionMatrix, vector2);
+		cameraSpacePlane.w = -Vector3.Dot(planeNormal, planePosition);
+		base.camera.projectionMatrix = this.CalculateObliqueMatrix(projectionMatrix, cameraSpacePlane);
 	}
 
 	public Transform plane;

@@ -26,18 +26,18 @@ public class keep_pixel_offset : MonoBehaviour
 				// Pixels become a screen fraction, then are divided by the parent scale; 10 px on
 				// a 1000 px wide screen under scale 0.5 gives 0.02.
 				float tx = offset_x / Screen.width / scaleFrom.localScale.x ;
-				Vector3 vtemp4 = this.transform.localPosition ;
-				vtemp4.x = tx ;
-				this.transform.localPosition = vtemp4 ;
+				Vector3 position = this.transform.localPosition ;
+				position.x = tx ;
+				this.transform.localPosition = position ;
 			}
 			
 			// Each axis is skipped on its own when its scale is zero, which avoids a division by
 			// zero.
 			if (scaleFrom.localScale.y != 0) {
 				float ty = offset_y / Screen.height / scaleFrom.localScale.y;
-				Vector3 vtemp5 = this.transform.localPosition ;
-				vtemp5.y = ty ;
-				this.transform.localPosition = vtemp5 ;
+				Vector3 position = this.transform.localPosition ;
+				position.y = ty ;
+				this.transform.localPosition = position ;
 			}	
 		}
 	}
