@@ -218,9 +218,9 @@ public class CameraDirector : MonoBehaviour {
 					if (iBonusUsage.startupType == BType.btRandom) {
 						iBonusUsage.transformInterp.RotateTo(rotation, duration);
 					} else if (iBonusUsage.startupType == BType.btF1 || iBonusUsage.startupType == BType.btF3) {
-						board_field targetFinder = iBonusUsage.fld.GetComponent(typeof(board_field)) as board_field;
-						if (targetFinder && targetFinder.teamExitPoint != teamName.noTeam) {
-							if (targetFinder.teamExitPoint == gameplayManager.activeTeam) {
+						board_field bonusField = iBonusUsage.fld.GetComponent(typeof(board_field)) as board_field;
+						if (bonusField && bonusField.teamExitPoint != teamName.noTeam) {
+							if (bonusField.teamExitPoint == gameplayManager.activeTeam) {
 								iBonusUsage.transformInterp.RotateTo(iBonusUsage.startupRotation * QuatY90CW, duration);
 							} else {
 								iBonusUsage.transformInterp.RotateTo(iBonusUsage.startupRotation, duration);

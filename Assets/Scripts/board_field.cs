@@ -58,7 +58,7 @@ public class board_field : MonoBehaviour
 		// keeps its lowest slot.
 		if (trigEnters == 0) {
 			pionekContainer pc = null;
-			int i = -1;
+			int firstSlot = -1;
 
 			if (pionkiManager) {
 				// Assumes the collider sits on a child of the piece object; a collider without a
@@ -68,8 +68,8 @@ public class board_field : MonoBehaviour
 					trigTeam = pc.pionek_team;
 					for (int t = 0; t < sloty.Length; t++) {
 						if (sloty[t] && pc.pionek_obj == sloty[t]) {
-							if (i==-1)
-								i = t;
+							if (firstSlot==-1)
+								firstSlot = t;
 							else
 								sloty[t] = null;
 						}
@@ -165,10 +165,10 @@ public class board_field : MonoBehaviour
 
 	public virtual fieldStatus CheckFieldStatus (teamName forTeam)
 	{
-		teamName fo = CheckFieldOwner();
-		if (fo == forTeam && !hasFreeSlot())
+		teamName owner = CheckFieldOwner();
+		if (owner == forTeam && !hasFreeSlot())
 			return fieldStatus.fsFull;
-		if (fo != teamName.noTeam && (fo != forTeam)) {
+		if (owner != teamName.noTeam && (owner != forTeam)) {
 			return fieldStatus.fsEnemy;
 		}
 		
@@ -314,8 +314,8 @@ public class board_field : MonoBehaviour
 	
 	public virtual int ocupySlotPC(pionekContainer with)
 	{
-		teamName a = CheckFieldOwner();
-		if (a != teamName.noTeam && a != with.pionek_team)
+		teamName owner = CheckFieldOwner();
+		if (owner != teamName.noTeam && owner != with.pionek_team)
 			return -1;
 
 		int ret = ocupySlot(with.pionek_obj);

@@ -29,25 +29,25 @@ public class fields_manager : MonoBehaviour
 	/// </summary>
 	public virtual void spawnBonusNo ( int bno )
 	{
-		int obnum = Random.Range(0,bonuses_prefabs.Length);
-		GameObject fn = null;
+		int prefabIndex = Random.Range(0,bonuses_prefabs.Length);
+		GameObject field = null;
 		while (true) {
-			int fnNo = Random.Range(0, bonusSlots.Length);
-			fn = bonusSlots[fnNo];
-			board_field bf = fn.GetComponent<board_field>();
+			int slotIndex = Random.Range(0, bonusSlots.Length);
+			field = bonusSlots[slotIndex];
+			board_field bf = field.GetComponent<board_field>();
 			if (bf.bonusSlot || bf.isOcupied())
-				fn = null;
-			if (fn)
+				field = null;
+			if (field)
 				break;
 		}
 		if (usedBonuses[bno] != null)
 			usedBonuses[bno].Suicide(true);
 		// Neighbours are looked up by green numbering, so the arrow direction is the same for
 		// every team.
-		int fidg = fn.GetComponent<board_field>().GetFieldID(teamName.greenTeam);
-		GameObject ff = GetFieldWrapped(teamName.greenTeam, fidg-1);
-		GameObject fb = GetFieldWrapped(teamName.greenTeam, fidg+1);
-		usedBonuses[bno] = new bonusUsage(bonuses_prefabs[obnum], fn, ff, fb);
+		int greenFieldID = field.GetComponent<board_field>().GetFieldID(teamName.greenTeam);
+		GameObject prevField = GetFieldWrapped(teamName.greenTeam, greenFieldID-1);
+		GameObject nextField = GetFieldWrapped(teamName.greenTeam, greenFieldID+1);
+		usedBonuses[bno] = new bonusUsage(bonuses_prefabs[prefabIndex], field, prevField, nextField);
 		//spawnic
 		if (telepPref) {
 			usedBonuses[bno].spawnEffect = (GameObject)Instantiate(telepPref, usedBonuses[bno].bonus.transform.position, Quaternion.Euler(90,0,0));

@@ -94,8 +94,7 @@ public class pionekContainer : MonoBehaviour
 
 	public virtual bool hasRunningDrager()
 	{
-		dqState state = this.CheckDragersQueueState();
-		return state == dqState.dqsRunning;
+		return this.CheckDragersQueueState() == dqState.dqsRunning;
 		
 	}
 	

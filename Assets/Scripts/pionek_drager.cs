@@ -80,7 +80,7 @@ public class pionek_drager : MonoBehaviour
 		}
 		// Queueing fails quietly when all five slots are full, and the drager then waits without
 		// being started.
-		bool dAdd = pc.AddDrager(this.gameObject);
+		pc.AddDrager(this.gameObject);
 		// Only starts at once when the pawn has no running move, otherwise the container starts it
 		// later.
 		if (!pc.hasRunningDrager())
@@ -110,30 +110,30 @@ public class pionek_drager : MonoBehaviour
 		{
 			// While facing another object, the pawn keeps its own heading; otherwise it turns
 			// toward the direction it is being dragged.
-			Vector3 hf = Vector3.zero;
+			Vector3 heading = Vector3.zero;
 			if (facingObj)
-				hf = objTransform.forward;
+				heading = objTransform.forward;
 			else
-				hf = thisTransform.position - objTransform.position;
+				heading = thisTransform.position - objTransform.position;
 			// The pawn simply follows this animated transform each frame.
 			objTransform.position = thisTransform.position;
 			// Tiny moves are skipped, since normalizing a near-zero vector gives no usable
 			// heading.
-			if (hf.magnitude > distMargin)
+			if (heading.magnitude > distMargin)
 			{
 				// Heading stays flat, so the pawn never tips forward or back.
-				hf.y = 0;
-				hf.Normalize();
+				heading.y = 0;
+				heading.Normalize();
 				// X and z are smoothed separately and written back in turn, so the heading eases
 				// toward the target.
-				float tmp = Mathf.SmoothDamp(this.objTransform.forward.x, hf.x, ref rotSpeed.x, rotSmooth);
-				Vector3 vtemp44 = objTransform.forward ;
-				vtemp44.x = tmp ;
-				this.objTransform.forward = vtemp44 ;
-				tmp = Mathf.SmoothDamp(this.objTransform.forward.z, hf.z, ref rotSpeed.z, rotSmooth);
-				Vector3 vtemp46 = objTransform.forward ;
-				vtemp46.z = tmp ;
-				this.objTransform.forward = vtemp46 ;
+				float smoothed = Mathf.SmoothDamp(this.objTransform.forward.x, heading.x, ref rotSpeed.x, rotSmooth);
+				Vector3 forwardWithX = objTransform.forward ;
+				forwardWithX.x = smoothed ;
+				this.objTransform.forward = forwardWithX ;
+				smoothed = Mathf.SmoothDamp(this.objTransform.forward.z, heading.z, ref rotSpeed.z, rotSmooth);
+				Vector3 forwardWithZ = objTransform.forward ;
+				forwardWithZ.z = smoothed ;
+				this.objTransform.forward = forwardWithZ ;
 				this.objTransform.forward.Normalize();
 			}
 		}
@@ -359,8 +359,8 @@ public class pionek_drager : MonoBehaviour
 		if (pc.fadeInEffect)
 		{
 			// Effects are parented to the pawn so they travel with it.
-			ParticleSystem hg = (ParticleSystem) Instantiate(pc.fadeInEffect, pc.transform.position, Quaternion.Euler (90, 0, 0));
-			hg.transform.parent = pc.transform ;
+			ParticleSystem effect = (ParticleSystem) Instantiate(pc.fadeInEffect, pc.transform.position, Quaternion.Euler (90, 0, 0));
+			effect.transform.parent = pc.transform ;
 		}
 	}
 
@@ -369,8 +369,8 @@ public class pionek_drager : MonoBehaviour
 		pc.fadeComponent.FadeOut();
 		if (pc.fadeOutEffect)
 		{
-			ParticleSystem hg = (ParticleSystem) Instantiate(pc.fadeOutEffect, pc.transform.position, Quaternion.Euler (90, 0, 0));
-			hg.transform.parent = pc.transform ;
+			ParticleSystem effect = (ParticleSystem) Instantiate(pc.fadeOutEffect, pc.transform.position, Quaternion.Euler (90, 0, 0));
+			effect.transform.parent = pc.transform ;
 		}
 	}
 

@@ -49,15 +49,15 @@ public class pionki_manager : MonoBehaviour
 
 	public virtual pionekContainer FindMatching(GameObject go)
 	{
-		pionekContainer pito = null;
+		pionekContainer match = null;
 		int i = 0;
 		i = 0;
 		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
 			if (pTable[i].pionek_obj == go) {
-				pito = pTable[i];
+				match = pTable[i];
 				break;
 			}
-		return pito;
+		return match;
 	}
 
 	/// <summary>
@@ -71,9 +71,9 @@ public class pionki_manager : MonoBehaviour
 		i = 0;
 		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
 		{
-			int cpc = (int)pTable[i].GetPawnState();
+			int pawnState = (int)pTable[i].GetPawnState();
 			if (pTable[i].pionek_team == forTeam)
-				finalState |= cpc;
+				finalState |= pawnState;
 		}
 		return (pionekState)finalState;
 	}
@@ -145,9 +145,9 @@ public class pionki_manager : MonoBehaviour
 		int i = default(int);
 		RaycastHit hit = new RaycastHit();
 		// The closest pawn for current team
-		int closestDistance = -1;
+		int closestPawn = -1;
 		// Only hits under 1000 units count, which matches the raycast range.
-		float closestRadius = 1000;
+		float closestDistance = 1000;
 		// Reset last pawn
 		lastRayCheck = -1;
 
@@ -162,23 +162,23 @@ public class pionki_manager : MonoBehaviour
 			if (pTable[i].pionek_obj.collider.Raycast(aRay, out hit, 1000))
 			{
 				// If closer pawn is found
-				if (hit.distance < closestRadius)
+				if (hit.distance < closestDistance)
 				{
 					// Open spot for him
-					closestDistance = i;
+					closestPawn = i;
 					// Update distance
-					closestRadius = hit.distance;
+					closestDistance = hit.distance;
 				}
 			}
 		}
 
 		// If we've got hit
-		if (closestDistance >= 0)
+		if (closestPawn >= 0)
 		{
 			// Announce last pawn
-			i = closestDistance;
+			i = closestPawn;
 			// Update last checked
-			lastRayCheck = closestDistance;
+			lastRayCheck = closestPawn;
 			// This object plays queued animations
 			pTable[i].idleState = false;
 			// ActiveTeam was already filtered in the loop, so this branch is never reached.
@@ -209,19 +209,19 @@ public class pionki_manager : MonoBehaviour
 			// Random 15-30 timeout
 			timeToGetBored = (Random.value) * minBoredDelay + minBoredDelay;
 			// Try to trigger random bored pawn
-			int randomPawno = UnityEngine.Random.Range( 0, pTable.Length ) ;
-			pionekContainer pito = pTable[randomPawno];
+			int randomIndex = UnityEngine.Random.Range( 0, pTable.Length ) ;
+			pionekContainer pawn = pTable[randomIndex];
 			// Trigger only if idling...
-			if (pito.pionek_obj.animation.IsPlaying("idle_001"))
+			if (pawn.pionek_obj.animation.IsPlaying("idle_001"))
 			{
 				// Play queued animation
-				if (pito.GetPawnState() != pionekState.psFinished)
-					pito.pionek_obj.animation.CrossFadeQueued("bored_001", 0.1f, QueueMode.PlayNow);
+				if (pawn.GetPawnState() != pionekState.psFinished)
+					pawn.pionek_obj.animation.CrossFadeQueued("bored_001", 0.1f, QueueMode.PlayNow);
 				else
-					pito.pionek_obj.animation.CrossFadeQueued("wave_01", 0.1f, QueueMode.PlayNow);
-				pito.idleState = false;
+					pawn.pionek_obj.animation.CrossFadeQueued("wave_01", 0.1f, QueueMode.PlayNow);
+				pawn.idleState = false;
 				// CompleteOthers makes idle start only after the fidget finishes.
-				pito.pionek_obj.animation.CrossFadeQueued("idle_001", 0.1f, QueueMode.CompleteOthers);
+				pawn.pionek_obj.animation.CrossFadeQueued("idle_001", 0.1f, QueueMode.CompleteOthers);
 			}
 		} else
 			// Wait timeout
