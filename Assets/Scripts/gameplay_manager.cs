@@ -80,14 +80,14 @@ public class gameplay_manager : MonoBehaviour
     private int trophyCounter;
 
     public gameplay_manager() {
-        this.AI_action_delay = ((float)1);
+        this.AI_action_delay = 1f;
         this.players = new playerObj_container[4];
         this.allowPowerups = true;
         this.allowShortcuts = true;
         this.currentState = gameplayState.gpPausedMenu;
         this.allowBaseLeaveAt = new bool[6];
         this.difficulty = AIDifficulty.adNormal;
-        this.hideTextAfter = ((float)3);
+        this.hideTextAfter = 3f;
         this.activeTeam = teamName.noTeam;
         this.actTeamNumba = -1;
         this.trophies = new TrophyObject[16];
@@ -105,8 +105,8 @@ public class gameplay_manager : MonoBehaviour
         steps = Mathf.Max(3, steps);
         Vector3 destination = to - from;
         // Sine phase per step; the arc rises over the span and returns to the line at its end.
-        float num1 = ((float)Math.PI) / ((float)(steps + 0));
-        Vector3 vector3_1 = destination / ((float)(steps + 0));
+        float num1 = (float)Math.PI / steps;
+        Vector3 vector3_1 = destination / steps;
         float num2 = Vector3.Distance(from, from + destination * section.x);
         float num3 = Vector3.Distance(from, from + destination * section.y);
         material.SetPass(0);
@@ -117,14 +117,14 @@ public class gameplay_manager : MonoBehaviour
         Vector3 v1 = from;
         int num4 = 1;
         while (num4 <= steps) {
-            Vector3 vector3_3 = from + vector3_1 * ((float)num4);
+            Vector3 vector3_3 = from + vector3_1 * num4;
             v1 = vector3_2;
-            vector3_2 = vector3_3 + Mathf.Sin(num1 * ((float)num4)) * arcDirection * height;
+            vector3_2 = vector3_3 + Mathf.Sin(num1 * num4) * arcDirection * height;
             // Distance is measured along the straight base line, not the arc, so the section
             // fractions are fractions of the straight distance.
-            if ((double)Vector3.Distance(from, vector3_3) > (double)num3)
+            if (Vector3.Distance(from, vector3_3) > num3)
                 break;
-            else if ((double)Vector3.Distance(from, vector3_3) >= (double)num2) {
+            else if (Vector3.Distance(from, vector3_3) >= num2) {
                 GL.Vertex(v1);
                 GL.Vertex(vector3_2);
             }
@@ -139,7 +139,7 @@ public class gameplay_manager : MonoBehaviour
     }
 
     public virtual void DrawSelectionTargets() {
-        if ((double)this.whereToGoReminderTime > (double)0)
+        if (this.whereToGoReminderTime > 0f)
             return;
         int index = 0;
         int num = this.selectors.Length;
@@ -155,8 +155,7 @@ public class gameplay_manager : MonoBehaviour
     }
 
     public static int GetTeamID(teamName team) {
-        teamName teamName = team;
-        return teamName == teamName.greenTeam ? 0 : (teamName == teamName.yellowTeam ? 1 : (teamName == teamName.blueTeam ? 2 : (teamName == teamName.redTeam ? 3 : -1)));
+        return team == teamName.greenTeam ? 0 : (team == teamName.yellowTeam ? 1 : (team == teamName.blueTeam ? 2 : (team == teamName.redTeam ? 3 : -1)));
     }
 
     public virtual void SwitchTurn(teamName team) {
@@ -229,9 +228,8 @@ public class gameplay_manager : MonoBehaviour
     }
 
     public virtual Color GetTeamColor(teamName tn) {
-        Color color = Color.white;
         int teamNumber = this.GetTeamNumber(tn);
-        return teamNumber >= 0 ? this.players[teamNumber].plColor : color;
+        return teamNumber >= 0 ? this.players[teamNumber].plColor : Color.white;
     }
 
     public virtual bool CheckInSelectors(pionekContainer toCheck) {
@@ -269,7 +267,7 @@ public class gameplay_manager : MonoBehaviour
         // Clears earlier results; slots past the returned count stay null for CheckInSelectors and
         // ActivateSelectors.
         for (int index3 = 0; index3 < this.selectors.Length; ++index3)
-            this.selectors[index3].pionek = (pionekContainer)null;
+            this.selectors[index3].pionek = null;
         while (true) {
             if (flag1) {
                 switch (psm) {
@@ -289,8 +287,8 @@ public class gameplay_manager : MonoBehaviour
             }
             for (; index1 < this.pm.pTable.Length && index2 < this.selectors.Length; ++index1) {
                 pionekContainer pionekContainer = this.pm.pTable[index1];
-                GameObject gameObject = (GameObject)null;
-                board_field boardField1 = (board_field)null;
+                GameObject gameObject = null;
+                board_field boardField1 = null;
                 if (pionekContainer && pionekContainer.pionek_team == this.activeTeam && pionekContainer.IsAvailable())
                     if (canStart && psm != prep_sel_mode.psmFinishOnly && pionekContainer.GetPawnState() == pionekState.psAtBase) {
                         gameObject = this.fm.GetField(this.activeTeam, 1);
@@ -321,9 +319,7 @@ public class gameplay_manager : MonoBehaviour
                         if (psm == prep_sel_mode.psmFinishOnly && !((board_field)gameObject.GetComponent(typeof(board_field))).isEndingField)
                             continue;
                         if (psm == prep_sel_mode.psmGoodies) {
-                            bool flag3 = false;
-                            if (!flag3)
-                                flag3 = boardField1.CheckFieldStatus(pionekContainer.pionek_team) == fieldStatus.fsEnemy;
+                            bool flag3 = boardField1.CheckFieldStatus(pionekContainer.pionek_team) == fieldStatus.fsEnemy;
                             if (boardField1.bonusSlot && !flag3)
                                 flag3 = !((bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
                             if (!flag3)
@@ -332,11 +328,7 @@ public class gameplay_manager : MonoBehaviour
                                 continue;
                         }
                         if (psm == prep_sel_mode.psmNoBaddies) {
-                            bool flag3 = flag2;
-                            bool flag4 = flag3;
-                            if (!flag4)
-                                flag4 = boardField1.isOcupied();
-                            bool flag5 = flag4;
+                            bool flag5 = flag2 || boardField1.isOcupied();
                             if (boardField1.bonusSlot && !flag5)
                                 flag5 = ((bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
                             if (flag5)
@@ -387,8 +379,7 @@ public class gameplay_manager : MonoBehaviour
         int index1 = this.GetTeamNumber(this.activeTeam);
         for (int index2 = index1 + 1; index2 < index1 + this.players.Length; ++index2) {
             teamState plState = this.players[index2 % this.players.Length].plState;
-            teamState teamState = teamState.teamPlayable;
-            if (((plState & teamState) != 0)) {
+            if (((plState & teamState.teamPlayable) != 0)) {
                 this.activateTeam(this.players[index2 % this.players.Length].plName);
                 this.actTeamNumba = index2 % this.players.Length;
                 if (this.actTeamNumba < index1 && this.allowPowerups)
@@ -421,7 +412,7 @@ public class gameplay_manager : MonoBehaviour
     }
 
     public virtual void Start() {
-        this.beginPlayDelayAccu = ((float)0);
+        this.beginPlayDelayAccu = 0f;
         this.dph = DicePlusConnectionManager.Instance;
         if (!this.inputMObj)
             this.inputMObj = GameObject.Find("campos");
@@ -455,12 +446,12 @@ public class gameplay_manager : MonoBehaviour
     public virtual GameObject findBaseWith(GameObject obj, teamName forTeam) {
         int teamNumber = this.GetTeamNumber(forTeam);
         if (teamNumber == -1)
-            return (GameObject)null;
+            return null;
         for (int index = 0; index < this.players[teamNumber].bases.Length; ++index) {
             if (this.players[teamNumber].bases[index] && ((baseField)this.players[teamNumber].bases[index].GetComponent(typeof(baseField))).slotContent == obj)
                 return this.players[teamNumber].bases[index];
         }
-        return (GameObject)null;
+        return null;
     }
 
     public virtual bool freeBaseWith(GameObject obj, teamName forTeam) {
@@ -482,7 +473,7 @@ public class gameplay_manager : MonoBehaviour
     /// </summary>
     public virtual player_animator battlePlaner(player_animator pa, board_field bf, pionekContainer attacker, bool minusField) {
         if (!bf || !attacker || !pa.ac || pa.curves == null)
-            return (player_animator)null;
+            return null;
         // The two identical position keys at the enter point hold the attacker still during the
         // fight, so curve interpolation does not drift.
         pa.endofAnim = pa.endofAnim + 0.1f;
@@ -505,7 +496,7 @@ public class gameplay_manager : MonoBehaviour
                     AnimationEvent animationEvent2 = new AnimationEvent();
                     animationEvent2.time = pa.endofAnim;
                     animationEvent2.functionName = "AnimFaceEachOther";
-                    animationEvent2.objectReferenceParameter = (UnityEngine.Object)bf.sloty[index];
+                    animationEvent2.objectReferenceParameter = bf.sloty[index];
                     pa.ac.AddEvent(animationEvent2);
                     if (gameplay_manager.UseSound)
                         pa.AddEvObj(pa.endofAnim, "Spawn", this.GetRandomAttackSnd());
@@ -513,7 +504,7 @@ public class gameplay_manager : MonoBehaviour
                         pa.AddEvObj(pa.endofAnim, "Spawn", this.FightEffect);
                     int index1 = UnityEngine.Random.Range(0, 2);
                     pa.endofAnim = pa.endofAnim + 0.15f;
-                    GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.pdragerPrefab, bf.sloty[index].transform.position, Quaternion.identity);
+                    GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pdragerPrefab, bf.sloty[index].transform.position, Quaternion.identity);
                     AnimationClip animationClip = new AnimationClip();
                     AnimationEvent animationEvent3 = new AnimationEvent();
                     animationEvent3.time = pa.endofAnim;
@@ -524,7 +515,7 @@ public class gameplay_manager : MonoBehaviour
                         AnimationEvent animationEvent4 = new AnimationEvent();
                         animationEvent4.time = pa.endofAnim + 0.025f;
                         animationEvent4.functionName = "Spawn";
-                        animationEvent4.objectReferenceParameter = (UnityEngine.Object)this.GetRandomPunchSnd();
+                        animationEvent4.objectReferenceParameter = this.GetRandomPunchSnd();
                         animationClip.AddEvent(animationEvent4);
                     }
                     pionekContainer pionekContainer = (pionekContainer)bf.sloty[index].GetComponent(typeof(pionekContainer));
@@ -539,7 +530,7 @@ public class gameplay_manager : MonoBehaviour
                     AnimationEvent animationEvent6 = new AnimationEvent();
                     animationEvent6.time = pa.endofAnim + length + 0.75f + fadeDuration;
                     animationEvent6.functionName = "RespawnTo";
-                    animationEvent6.objectReferenceParameter = (UnityEngine.Object)firstFreeSlot1;
+                    animationEvent6.objectReferenceParameter = firstFreeSlot1;
                     animationClip.AddEvent(animationEvent6);
                     pionekContainer matching = this.pm.FindMatching(bf.sloty[index]);
                     if (matching)
@@ -554,7 +545,7 @@ public class gameplay_manager : MonoBehaviour
                     gameObject.animation.AddClip(animationClip, "drag_anim");
                     ((pionek_drager)gameObject.GetComponent(typeof(pionek_drager))).Initialize(bf.sloty[index]);
                     // Clearing the slot lets the attacker enter the field afterwards.
-                    bf.sloty[index] = (GameObject)null;
+                    bf.sloty[index] = null;
                     pa.AddEvStr(pa.endofAnim, "AnimateObjFast", index1 == 0 ? "hit-up_001" : "hit-down_001");
                     pa.endofAnim = pa.endofAnim + attacker.pionek_obj.animation[index1 == 0 ? "hit-up_001" : "hit-down_001"].length;
                     pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "idle_001");
@@ -586,10 +577,10 @@ public class gameplay_manager : MonoBehaviour
     /// </summary>
     public virtual AnimationClip TripPlaner(pionekContainer pc) {
         if (!pc)
-            return (AnimationClip)null;
+            return null;
         pc.pionek_obj.animation.Stop();
         player_animator pa = new player_animator();
-        AnimationEvent animationEvent1 = (AnimationEvent)null;
+        AnimationEvent animationEvent1 = null;
         string str = "run_001";
         float num1 = 0.25f;
         for (int index = 0; index < pa.curves.Length; ++index)
@@ -600,7 +591,7 @@ public class gameplay_manager : MonoBehaviour
         pa.curves[0].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.x));
         pa.curves[1].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.y));
         pa.curves[2].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.z));
-        GameObject gameObject1 = (GameObject)null;
+        GameObject gameObject1 = null;
         bool flag1 = false;
         if (pc.GetPawnState() == pionekState.psAtBase) {
             GameObject gameObject2 = this.fm.GetField(pc.pionek_team, 1);
@@ -609,7 +600,7 @@ public class gameplay_manager : MonoBehaviour
                 Vector3 enterPoint = boardField.GetEnterPoint();
                 if (boardField) {
                     animationEvent1 = new AnimationEvent();
-                    animationEvent1.time = ((float)0);
+                    animationEvent1.time = 0f;
                     animationEvent1.functionName = "LaunchObjAnim";
                     animationEvent1.stringParameter = "teleport-in_001";
                     pa.ac.AddEvent(animationEvent1);
@@ -644,10 +635,10 @@ public class gameplay_manager : MonoBehaviour
             int num3 = pc.fieldNo;
             bool flag2 = true;
             int num4 = 0;
-            GameObject field1 = (GameObject)null;
+            GameObject field1 = null;
             int num5 = 0;
             bool flag3 = false;
-            board_field boardField1 = (board_field)null;
+            board_field boardField1 = null;
             // Steps one field at a time. flag2 is true while walking forward; once a field id has
             // no field, num4 records the last existing id and the remaining steps bounce backwards
             // from it. Example: last id 40, at 38, throw 5: ids 39, 40, then 41 is missing, so
@@ -790,7 +781,7 @@ public class gameplay_manager : MonoBehaviour
                             pa = this.victoryJump(pa, boardField1, pc);
                             pc.SetPawnState(pionekState.psFinished);
                             if (gameplay_manager.UseSound)
-                                UnityEngine.Object.Instantiate((UnityEngine.Object)this.victory_sound_player);
+                                UnityEngine.Object.Instantiate(this.victory_sound_player);
                             // Finishing order is counted only once every pawn of the team has
                             // finished. finishedAt is written through currentTeam, the active
                             // team, so this relies on pc belonging to activeTeam.
@@ -821,9 +812,9 @@ public class gameplay_manager : MonoBehaviour
                             }
                             // Clears the forced-occupy target so a finished pawn does not take a
                             // field slot.
-                            gameObject1 = (GameObject)null;
+                            gameObject1 = null;
                         } else if (this.allowShortcuts && boardField1.isShortcutForTeam(pc.pionek_team)) {
-                            board_field boardField2 = (board_field)null;
+                            board_field boardField2 = null;
                             int nextFieldId;
                             // Follows the shortcut chain to its last field (next id 0) only to
                             // test whether that field can take the pawn. Each id is assumed to
@@ -833,7 +824,7 @@ public class gameplay_manager : MonoBehaviour
                                 boardField2 = (board_field)this.fm.GetField(pc.pionek_team, nextFieldId).GetComponent(typeof(board_field));
                             gameObject1 = boardField2.gameObject;
                             if (boardField2.CheckFieldStatus(pc.pionek_team) != fieldStatus.fsFull) {
-                                board_field boardField3 = (board_field)null;
+                                board_field boardField3 = null;
                                 // Second walk over the same chain, this time keying the run to
                                 // each shortcut field and fighting enemies on the way.
                                 for (int nextFieldId1 = boardField1.GetNextFieldID(pc.pionek_team, true); nextFieldId1 != 0; nextFieldId1 = boardField3.GetNextFieldID(pc.pionek_team, true))
@@ -914,13 +905,13 @@ public class gameplay_manager : MonoBehaviour
             AnimationEvent animationEvent3 = new AnimationEvent();
             animationEvent3.time = pa.endofAnim;
             animationEvent3.functionName = "VictorySpawnTrophy";
-            animationEvent3.objectReferenceParameter = (UnityEngine.Object)(baseField)firstFreeSlot.GetComponent(typeof(baseField));
+            animationEvent3.objectReferenceParameter = (baseField)firstFreeSlot.GetComponent(typeof(baseField));
             pa.ac.AddEvent(animationEvent3);
             pa.endofAnim = pa.endofAnim + (this.trophyTemplate.animation.clip.length + 0.5f);
             AnimationEvent animationEvent4 = new AnimationEvent();
             animationEvent4.time = pa.endofAnim;
             animationEvent4.functionName = "VictoryRespawnTo";
-            animationEvent4.objectReferenceParameter = (UnityEngine.Object)firstFreeSlot;
+            animationEvent4.objectReferenceParameter = firstFreeSlot;
             pa.ac.AddEvent(animationEvent4);
         }
         return pa;
@@ -949,7 +940,7 @@ public class gameplay_manager : MonoBehaviour
     /// </summary>
     public virtual void Update() {
         this.textHider = this.textHider - UnityEngine.Time.deltaTime;
-        this.bLockMoves = (double)this.textHider > (double)0;
+        this.bLockMoves = this.textHider > 0f;
         bool flag1 = false;
         if (gameplay_manager.bGameHasFinished && this.currentState != gameplayState.gpGameOver) {
             this.EndGame();
@@ -958,7 +949,7 @@ public class gameplay_manager : MonoBehaviour
         if (this.currentState == gameplayState.gpWaitForThrow) {
             if (this.isAI) {
                 this.AI_D_TIMER = this.AI_D_TIMER - UnityEngine.Time.deltaTime;
-                if ((double)this.AI_D_TIMER < (double)0) {
+                if (this.AI_D_TIMER < 0f) {
                     this.AI_D_TIMER = this.AI_action_delay;
                     this.currentState = gameplayState.gpWaitForMove;
                     this.whatToDoReminderTime = this.whatToDoReminderDelay;
@@ -999,7 +990,7 @@ public class gameplay_manager : MonoBehaviour
                     // Dividing by timeScale keeps the reminder interval in real seconds when the
                     // game is slowed or sped up.
                     this.whatToDoReminderTime = this.whatToDoReminderTime - (Mathf.Approximately(0, UnityEngine.Time.timeScale) ? 0 : UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
-                    if ((double)this.whatToDoReminderTime <= (double)0) {
+                    if (this.whatToDoReminderTime <= 0f) {
                         this.whatToDoReminderTime = this.whatToDoReminderDelay;
                         DicePlusSystemAnimation.Instance.runRollAnimation();
                     }
@@ -1029,16 +1020,16 @@ public class gameplay_manager : MonoBehaviour
                     // returns index 0.
                     if (this.isAI || this.filledSelectors == 1 && !this.bLockMoves) {
                         int index = this.AIfunct();
-                        pionekContainer = index != -1 ? this.selectors[index].pionek : (pionekContainer)null;
+                        pionekContainer = index != -1 ? this.selectors[index].pionek : null;
                     } else {
                         this.whereToGoReminderTime = this.whereToGoReminderTime - (Mathf.Approximately(0, UnityEngine.Time.timeScale) ? 0 : UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
                         pionekContainer = this.pm.GetLastSelection();
                         if (!this.CheckInSelectors(pionekContainer))
-                            pionekContainer = (pionekContainer)null;
+                            pionekContainer = null;
                     }
                     if (pionekContainer) {
                         this.bLockMoves = false;
-                        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.pdragerPrefab);
+                        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pdragerPrefab);
                         AnimationClip animationClip = this.TripPlaner(pionekContainer);
                         if (animationClip) {
                             gameObject.animation.AddClip(animationClip, "drag_anim");
@@ -1064,8 +1055,8 @@ public class gameplay_manager : MonoBehaviour
                 this.currentState = gameplayState.gpWaitForNextTeam;
         } else if (this.currentState == gameplayState.gpWaitForNextTeam) {
             this.waitForNextTeamDelayAccu = this.waitForNextTeamDelayAccu + (Mathf.Approximately(0, UnityEngine.Time.timeScale) ? 0 : UnityEngine.Time.deltaTime / UnityEngine.Time.timeScale);
-            if ((double)this.waitForNextTeamDelayAccu >= (double)this.waitForNextTeamDelay) {
-                this.waitForNextTeamDelayAccu = ((float)0);
+            if (this.waitForNextTeamDelayAccu >= this.waitForNextTeamDelay) {
+                this.waitForNextTeamDelayAccu = 0f;
                 this.sixsInRow = 0;
                 this.currentThrow = 0;
                 if (!this.activateNextTeam())
@@ -1083,7 +1074,7 @@ public class gameplay_manager : MonoBehaviour
                 this.currentState = gameplayState.gpWaitForThrow;
         } else if (this.currentState == gameplayState.gpWaitForBeginPlay) {
             this.beginPlayDelayAccu = this.beginPlayDelayAccu + UnityEngine.Time.deltaTime;
-            if ((double)this.beginPlayDelayAccu >= (double)this.beginPlayDelay) {
+            if (this.beginPlayDelayAccu >= this.beginPlayDelay) {
                 this.SwitchTurn(this.activeTeam);
                 if (this.allowPowerups)
                     this.fm.respawnBonuses(true);
@@ -1092,7 +1083,7 @@ public class gameplay_manager : MonoBehaviour
             this.beginNewGame();
             return;
         }
-        if ((double)this.whereToGoReminderTime > (double)0)
+        if (this.whereToGoReminderTime > 0f)
             return;
         int index1 = 0;
         int length = this.selectors.Length;
@@ -1106,10 +1097,10 @@ public class gameplay_manager : MonoBehaviour
 
     public virtual void DebugDrawCurves(player_animator pa) {
         if (pa == null || pa.curves == null) {
-            Debug.Log((object)"EMPTY CURVE");
+            Debug.Log("EMPTY CURVE");
         } else {
             Vector3 vector1 = new Vector3(pa.curves[0].Evaluate(0.0f), pa.curves[1].Evaluate(0.0f), pa.curves[2].Evaluate(0.0f));
-            for (float time = 0.0f; (double)time < (double)pa.endofAnim; time = (float)((double)time + 0.0500000007450581)) {
+            for (float time = 0.0f; time < pa.endofAnim; time = (float)(time + 0.0500000007450581)) {
                 Vector3 vector3 = new Vector3(pa.curves[0].Evaluate(time), pa.curves[1].Evaluate(time), pa.curves[2].Evaluate(time));
                 Debug.DrawLine(vector1, vector3, Color.red, 3f);
                 vector1 = vector3;
@@ -1135,8 +1126,8 @@ public class gameplay_manager : MonoBehaviour
     /// First unoccupied base slot of the team, or null when all are taken or the team is unknown.
     /// </summary>
     public virtual GameObject GetFirstFreeSlot(teamName forTeam) {
-        GameObject gameObject1 = (GameObject)null;
-        GameObject gameObject2 = (GameObject)null;
+        GameObject gameObject1 = null;
+        GameObject gameObject2 = null;
         int index1 = 0;
         int length1 = this.players.Length;
         while (index1 < length1) {
@@ -1163,7 +1154,7 @@ public class gameplay_manager : MonoBehaviour
     /// </summary>
     public virtual IEnumerator showText(string aText, teamName forTeam) {
         this.animation.Stop();
-        yield return (object)null;
+        yield return null;
         this.animation.Play("napis_anim", PlayMode.StopAll);
         this.textHider = this.hideTextAfter;
         this.messageBox.ShowText(aText, 100f, this.cameraDirector.GetCameraMode(), this.activeTeam);
@@ -1176,7 +1167,7 @@ public class gameplay_manager : MonoBehaviour
 
     public virtual IEnumerator showRoll(string aText, teamName forTeam) {
         this.animation.Stop();
-        yield return (object)null;
+        yield return null;
         this.animation.Play("roll_anim", PlayMode.StopAll);
         this.textHider = this.hideTextAfter;
         this.messageBox.ShowText(aText, 250f, this.cameraDirector.GetCameraMode(), this.activeTeam);
@@ -1196,8 +1187,7 @@ public class gameplay_manager : MonoBehaviour
         this.victoryCntr = 0;
         for (int index1 = 0; index1 < this.players.Length; ++index1) {
             teamState plState = this.players[index1].plState;
-            teamState teamState = teamState.teamPlayable;
-            if ((plState & teamState) != 0) {
+            if ((plState & teamState.teamPlayable) != 0) {
                 this.activateTeam(this.players[index1].plName);
                 this.actTeamNumba = index1;
                 break;
@@ -1206,8 +1196,8 @@ public class gameplay_manager : MonoBehaviour
         // Bases are emptied before pawns are placed, so GetFirstFreeSlot hands out each slot once.
         this.ResetSlots();
         pionki_manager component1 = (pionki_manager)this.pionki.GetComponent(typeof(pionki_manager));
-        pionekContainer pionekContainer = (pionekContainer)null;
-        GameObject gameObject = (GameObject)null;
+        pionekContainer pionekContainer = null;
+        GameObject gameObject = null;
         for (int index2 = 0; index2 < component1.pTable.Length; ++index2) {
             pionekContainer = component1.pTable[index2];
             pionekContainer.ClearAllDragers();
@@ -1254,7 +1244,7 @@ public class gameplay_manager : MonoBehaviour
             this.playerStatusOrganizer.Organize(this.players);
         this.cameraDirector.InstantChangeCameraMode(this.cameraDirector.GetCameraMode(), true);
         this.currentState = gameplayState.gpWaitForBeginPlay;
-        this.beginPlayDelayAccu = ((float)0);
+        this.beginPlayDelayAccu = 0f;
     }
 
     public virtual void ShowRollAnimation() {
@@ -1271,12 +1261,7 @@ public class gameplay_manager : MonoBehaviour
     }
 
     public virtual bool ThrowButtonVisible() {
-        bool useThrowButton = this.useThrowButton;
-        if (useThrowButton)
-            useThrowButton = !this.isAI;
-        if (useThrowButton)
-            useThrowButton = this.currentState == gameplayState.gpWaitForThrow;
-        return useThrowButton;
+        return this.useThrowButton && !this.isAI && this.currentState == gameplayState.gpWaitForThrow;
     }
 
     public virtual void setCameraMode(camMode cm) {
@@ -1308,7 +1293,7 @@ public class gameplay_manager : MonoBehaviour
         while (index < length) {
             TrophyObject trophy = this.trophies[index];
             if (this.trophies[index])
-                UnityEngine.Object.Destroy((UnityEngine.Object)trophy.gameObject);
+                UnityEngine.Object.Destroy(trophy.gameObject);
             ++index;
         }
         this.trophyCounter = 0;
