@@ -105,36 +105,36 @@ public class gameplay_manager : MonoBehaviour
         steps = Mathf.Max(3, steps);
         Vector3 destination = to - from;
         // Sine phase per step; the arc rises over the span and returns to the line at its end.
-        float num1 = (float)Math.PI / steps;
-        Vector3 vector3_1 = destination / steps;
-        float num2 = Vector3.Distance(from, from + destination * section.x);
-        float num3 = Vector3.Distance(from, from + destination * section.y);
+        float phaseStep = (float)Math.PI / steps;
+        Vector3 stepVector = destination / steps;
+        float sectionStart = Vector3.Distance(from, from + destination * section.x);
+        float sectionEnd = Vector3.Distance(from, from + destination * section.y);
         material.SetPass(0);
         GL.PushMatrix();
         GL.LoadProjectionMatrix(camera.projectionMatrix);
         GL.Begin(1);
-        Vector3 vector3_2 = from;
-        Vector3 v1 = from;
-        int num4 = 1;
-        while (num4 <= steps) {
-            Vector3 vector3_3 = from + vector3_1 * num4;
-            v1 = vector3_2;
-            vector3_2 = vector3_3 + Mathf.Sin(num1 * num4) * arcDirection * height;
+        Vector3 currentPoint = from;
+        Vector3 previousPoint = from;
+        int stepIndex = 1;
+        while (stepIndex <= steps) {
+            Vector3 basePoint = from + stepVector * stepIndex;
+            previousPoint = currentPoint;
+            currentPoint = basePoint + Mathf.Sin(phaseStep * stepIndex) * arcDirection * height;
             // Distance is measured along the straight base line, not the arc, so the section
             // fractions are fractions of the straight distance.
-            if (Vector3.Distance(from, vector3_3) > num3)
+            if (Vector3.Distance(from, basePoint) > sectionEnd)
                 break;
-            else if (Vector3.Distance(from, vector3_3) >= num2) {
-                GL.Vertex(v1);
-                GL.Vertex(vector3_2);
+            else if (Vector3.Distance(from, basePoint) >= sectionStart) {
+                GL.Vertex(previousPoint);
+                GL.Vertex(currentPoint);
             }
-            ++num4;
+            ++stepIndex;
         }
         GL.End();
         GL.PopMatrix();
-        if (arrowHead && vector3_2 != v1) {
-            arrowHead.transform.position = vector3_2;
-            arrowHead.transform.forward = vector3_2 - v1;
+        if (arrowHead && currentPoint != previousPoint) {
+            arrowHead.transform.position = currentPoint;
+            arrowHead.transform.forward = currentPoint - previousPoint;
         }
     }
 
@@ -146,9 +146,9 @@ public class gameplay_manager : MonoBehaviour
         while (index < num) {
             pionki_selection pionkiSelection = this.selectors[index];
             if (pionkiSelection != null && pionkiSelection.bIsActive) {
-                Vector3 vector3_1 = pionkiSelection.pionek.transform.position + pionki_selection.pawnHeightOffset;
+                Vector3 origin = pionkiSelection.pionek.transform.position + pionki_selection.pawnHeightOffset;
                 Vector3 destination = pionkiSelection.targetField.transform.position + (!pionkiSelection.targetField.isOcupied() ? pionki_selection.fieldHeightOffset : pionki_selection.pawnHeightOffset);
-                gameplay_manager.DrawArcSection(vector3_1, destination, 31, 0.5f, Vector3.up, pionkiSelection.lineMaterial, this.cameraDirector.mainCamera, pionkiSelection.arcSection, pionkiSelection.arrowHead);
+                gameplay_manager.DrawArcSection(origin, destination, 31, 0.5f, Vector3.up, pionkiSelection.lineMaterial, this.cameraDirector.mainCamera, pionkiSelection.arcSection, pionkiSelection.arrowHead);
             }
             ++index;
         }
@@ -261,15 +261,15 @@ public class gameplay_manager : MonoBehaviour
     /// then Any, stopping at the first mode that yields a move; other modes make a single pass.
     /// </summary>
     public virtual int PrepareSelectors(bool canStart, prep_sel_mode psm) {
-        int index1 = 0;
-        int index2 = 0;
-        bool flag1 = psm == prep_sel_mode.psmCheckCycle;
+        int pawnIndex = 0;
+        int filledCount = 0;
+        bool cycleModes = psm == prep_sel_mode.psmCheckCycle;
         // Clears earlier results; slots past the returned count stay null for CheckInSelectors and
         // ActivateSelectors.
-        for (int index3 = 0; index3 < this.selectors.Length; ++index3)
-            this.selectors[index3].pionek = null;
+        for (int index = 0; index < this.selectors.Length; ++index)
+            this.selectors[index].pionek = null;
         while (true) {
-            if (flag1) {
+            if (cycleModes) {
                 switch (psm) {
                     case prep_sel_mode.psmCheckCycle:
                         psm = prep_sel_mode.psmFinishOnly;
@@ -285,69 +285,69 @@ public class gameplay_manager : MonoBehaviour
                         break;
                 }
             }
-            for (; index1 < this.pm.pTable.Length && index2 < this.selectors.Length; ++index1) {
-                pionekContainer pionekContainer = this.pm.pTable[index1];
+            for (; pawnIndex < this.pm.pTable.Length && filledCount < this.selectors.Length; ++pawnIndex) {
+                pionekContainer pionekContainer = this.pm.pTable[pawnIndex];
                 GameObject gameObject = null;
-                board_field boardField1 = null;
+                board_field targetField = null;
                 if (pionekContainer && pionekContainer.pionek_team == this.activeTeam && pionekContainer.IsAvailable())
                     if (canStart && psm != prep_sel_mode.psmFinishOnly && pionekContainer.GetPawnState() == pionekState.psAtBase) {
                         gameObject = this.fm.GetField(this.activeTeam, 1);
                         if (!gameObject || ((board_field)gameObject.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull)
                             continue;
-                        boardField1 = (board_field)gameObject.GetComponent(typeof(board_field));
-                        if (psm == prep_sel_mode.psmGoodies && boardField1.CheckFieldStatus(this.activeTeam) != fieldStatus.fsEnemy)
+                        targetField = (board_field)gameObject.GetComponent(typeof(board_field));
+                        if (psm == prep_sel_mode.psmGoodies && targetField.CheckFieldStatus(this.activeTeam) != fieldStatus.fsEnemy)
                             continue;
-                        if (psm == prep_sel_mode.psmNoBaddies && boardField1.isOcupied())
+                        if (psm == prep_sel_mode.psmNoBaddies && targetField.isOcupied())
                             continue;
-                        this.selectors[index2].pionek = pionekContainer;
-                        this.selectors[index2].atTarget = 1;
-                        this.selectors[index2].targetField = boardField1;
-                        ++index2;
+                        this.selectors[filledCount].pionek = pionekContainer;
+                        this.selectors[filledCount].atTarget = 1;
+                        this.selectors[filledCount].targetField = targetField;
+                        ++filledCount;
                     } else if (pionekContainer.GetPawnState() == pionekState.psAtField) {
                         int fieldNo = pionekContainer.fieldNo + this.currentThrow;
-                        bool flag2 = false;
+                        bool bounced = false;
                         // Overshooting the last field bounces back. Example: mfid 40, at 38, throw
                         // 5 gives 43, reflected to 37.
                         if (fieldNo > this.mfid) {
                             fieldNo = this.mfid - (fieldNo - this.mfid);
-                            flag2 = true;
+                            bounced = true;
                         }
                         gameObject = this.fm.GetField(this.activeTeam, fieldNo);
                         if (!gameObject || ((board_field)gameObject.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull)
                             continue;
-                        boardField1 = (board_field)gameObject.GetComponent(typeof(board_field));
+                        targetField = (board_field)gameObject.GetComponent(typeof(board_field));
                         if (psm == prep_sel_mode.psmFinishOnly && !((board_field)gameObject.GetComponent(typeof(board_field))).isEndingField)
                             continue;
                         if (psm == prep_sel_mode.psmGoodies) {
-                            bool flag3 = boardField1.CheckFieldStatus(pionekContainer.pionek_team) == fieldStatus.fsEnemy;
-                            if (boardField1.bonusSlot && !flag3)
-                                flag3 = !((bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
-                            if (!flag3)
-                                flag3 = boardField1.isShortcutForTeam(pionekContainer.pionek_team);
-                            if (!flag3)
+                            bool isGoodMove = targetField.CheckFieldStatus(pionekContainer.pionek_team) == fieldStatus.fsEnemy;
+                            if (targetField.bonusSlot && !isGoodMove)
+                                isGoodMove = !((bonus_effect)targetField.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
+                            if (!isGoodMove)
+                                isGoodMove = targetField.isShortcutForTeam(pionekContainer.pionek_team);
+                            if (!isGoodMove)
                                 continue;
                         }
                         if (psm == prep_sel_mode.psmNoBaddies) {
-                            bool flag5 = flag2 || boardField1.isOcupied();
-                            if (boardField1.bonusSlot && !flag5)
-                                flag5 = ((bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
-                            if (flag5)
+                            bool isBadMove = bounced || targetField.isOcupied();
+                            if (targetField.bonusSlot && !isBadMove)
+                                isBadMove = ((bonus_effect)targetField.bonusSlot.GetComponent(typeof(bonus_effect))).IsAnnus();
+                            if (isBadMove)
                                 continue;
                         }
-                        this.selectors[index2].pionek = pionekContainer;
-                        this.selectors[index2].atTarget = fieldNo;
-                        this.selectors[index2].targetField = boardField1;
-                        ++index2;
+                        this.selectors[filledCount].pionek = pionekContainer;
+                        this.selectors[filledCount].atTarget = fieldNo;
+                        this.selectors[filledCount].targetField = targetField;
+                        ++filledCount;
                     }
             }
-            // On retry the pawn scan restarts, while index2 stays 0 because no selector was
+            // On retry the pawn scan restarts, while filledCount stays 0 because no selector was
             // filled.
-            if (flag1 && psm != prep_sel_mode.psmAny && index2 == 0) {
-                index1 = 0;
+            if (cycleModes && psm != prep_sel_mode.psmAny && filledCount == 0) {
+                pawnIndex = 0;
             } else
                 break;
         }
-        return index2;
+        return filledCount;
     }
 
     public virtual int GetTeamNumber(teamName tn) {
@@ -477,7 +477,7 @@ public class gameplay_manager : MonoBehaviour
         // The two identical position keys at the enter point hold the attacker still during the
         // fight, so curve interpolation does not drift.
         pa.endofAnim = pa.endofAnim + 0.1f;
-        teamName teamName = bf.CheckFieldOwner();
+        teamName fieldOwner = bf.CheckFieldOwner();
         Vector3 blankSection = bf.GetEnterPointEx(attacker.pionek_obj);
         pa.endofAnim = pa.endofAnim + 0.1f;
         pa.curves[0].AddKey(new Keyframe(pa.endofAnim, blankSection.x));
@@ -489,49 +489,49 @@ public class gameplay_manager : MonoBehaviour
         pa.curves[2].AddKey(new Keyframe(pa.endofAnim, blankSection.z));
         for (int index = 0; index < bf.sloty.Length; ++index) {
             if (bf.sloty[index]) {
-                GameObject firstFreeSlot1 = this.GetFirstFreeSlot(teamName);
+                GameObject victimSlot = this.GetFirstFreeSlot(fieldOwner);
                 // An occupant is skipped, and keeps its slot, when its owner has no free base
                 // slot.
-                if (firstFreeSlot1) {
-                    AnimationEvent animationEvent2 = new AnimationEvent();
-                    animationEvent2.time = pa.endofAnim;
-                    animationEvent2.functionName = "AnimFaceEachOther";
-                    animationEvent2.objectReferenceParameter = bf.sloty[index];
-                    pa.ac.AddEvent(animationEvent2);
+                if (victimSlot) {
+                    AnimationEvent faceEvent = new AnimationEvent();
+                    faceEvent.time = pa.endofAnim;
+                    faceEvent.functionName = "AnimFaceEachOther";
+                    faceEvent.objectReferenceParameter = bf.sloty[index];
+                    pa.ac.AddEvent(faceEvent);
                     if (gameplay_manager.UseSound)
                         pa.AddEvObj(pa.endofAnim, "Spawn", this.GetRandomAttackSnd());
                     if (this.cameraDirector.GetCameraMode() == CameraMode.CM_TopView && this.FightEffect != null)
                         pa.AddEvObj(pa.endofAnim, "Spawn", this.FightEffect);
-                    int index1 = UnityEngine.Random.Range(0, 2);
+                    int beatVariant = UnityEngine.Random.Range(0, 2);
                     pa.endofAnim = pa.endofAnim + 0.15f;
                     GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pdragerPrefab, bf.sloty[index].transform.position, Quaternion.identity);
                     AnimationClip animationClip = new AnimationClip();
-                    AnimationEvent animationEvent3 = new AnimationEvent();
-                    animationEvent3.time = pa.endofAnim;
-                    animationEvent3.functionName = "AnimateObjFast";
-                    animationEvent3.stringParameter = index1 == 0 ? "beat-up_01" : "beat-down_01";
-                    animationClip.AddEvent(animationEvent3);
+                    AnimationEvent beatEvent = new AnimationEvent();
+                    beatEvent.time = pa.endofAnim;
+                    beatEvent.functionName = "AnimateObjFast";
+                    beatEvent.stringParameter = beatVariant == 0 ? "beat-up_01" : "beat-down_01";
+                    animationClip.AddEvent(beatEvent);
                     if (gameplay_manager.UseSound) {
-                        AnimationEvent animationEvent4 = new AnimationEvent();
-                        animationEvent4.time = pa.endofAnim + 0.025f;
-                        animationEvent4.functionName = "Spawn";
-                        animationEvent4.objectReferenceParameter = this.GetRandomPunchSnd();
-                        animationClip.AddEvent(animationEvent4);
+                        AnimationEvent punchSoundEvent = new AnimationEvent();
+                        punchSoundEvent.time = pa.endofAnim + 0.025f;
+                        punchSoundEvent.functionName = "Spawn";
+                        punchSoundEvent.objectReferenceParameter = this.GetRandomPunchSnd();
+                        animationClip.AddEvent(punchSoundEvent);
                     }
                     pionekContainer pionekContainer = (pionekContainer)bf.sloty[index].GetComponent(typeof(pionekContainer));
                     float fadeDuration = pionekContainer.fadeComponent.fadeDuration;
-                    float length = bf.sloty[index].animation[index1 == 0 ? "beat-up_01" : "beat-down_01"].length;
-                    AnimationEvent animationEvent5 = new AnimationEvent();
+                    float beatLength = bf.sloty[index].animation[beatVariant == 0 ? "beat-up_01" : "beat-down_01"].length;
+                    AnimationEvent fadeOutEvent = new AnimationEvent();
                     // Victim timeline: fades out 0.5 s after its beat animation ends, then
                     // respawns at the base once the fade is done, with 0.25 s spare.
-                    animationEvent5.time = pa.endofAnim + length + 0.5f;
-                    animationEvent5.functionName = "FadeOutPawnOnKill";
-                    animationClip.AddEvent(animationEvent5);
-                    AnimationEvent animationEvent6 = new AnimationEvent();
-                    animationEvent6.time = pa.endofAnim + length + 0.75f + fadeDuration;
-                    animationEvent6.functionName = "RespawnTo";
-                    animationEvent6.objectReferenceParameter = firstFreeSlot1;
-                    animationClip.AddEvent(animationEvent6);
+                    fadeOutEvent.time = pa.endofAnim + beatLength + 0.5f;
+                    fadeOutEvent.functionName = "FadeOutPawnOnKill";
+                    animationClip.AddEvent(fadeOutEvent);
+                    AnimationEvent respawnEvent = new AnimationEvent();
+                    respawnEvent.time = pa.endofAnim + beatLength + 0.75f + fadeDuration;
+                    respawnEvent.functionName = "RespawnTo";
+                    respawnEvent.objectReferenceParameter = victimSlot;
+                    animationClip.AddEvent(respawnEvent);
                     pionekContainer matching = this.pm.FindMatching(bf.sloty[index]);
                     if (matching)
                     {
@@ -541,13 +541,13 @@ public class gameplay_manager : MonoBehaviour
                         matching.fieldNo = 0;
                         matching.SetPawnState(pionekState.psAtBase);
                     }
-                    ((baseField)firstFreeSlot1.GetComponent(typeof(baseField))).ocupySlot(bf.sloty[index]);
+                    ((baseField)victimSlot.GetComponent(typeof(baseField))).ocupySlot(bf.sloty[index]);
                     gameObject.animation.AddClip(animationClip, "drag_anim");
                     ((pionek_drager)gameObject.GetComponent(typeof(pionek_drager))).Initialize(bf.sloty[index]);
                     // Clearing the slot lets the attacker enter the field afterwards.
                     bf.sloty[index] = null;
-                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", index1 == 0 ? "hit-up_001" : "hit-down_001");
-                    pa.endofAnim = pa.endofAnim + attacker.pionek_obj.animation[index1 == 0 ? "hit-up_001" : "hit-down_001"].length;
+                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", beatVariant == 0 ? "hit-up_001" : "hit-down_001");
+                    pa.endofAnim = pa.endofAnim + attacker.pionek_obj.animation[beatVariant == 0 ? "hit-up_001" : "hit-down_001"].length;
                     pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "idle_001");
                     pa.endofAnim = pa.endofAnim + (0.75f + fadeDuration);
                 }
@@ -581,22 +581,22 @@ public class gameplay_manager : MonoBehaviour
         pc.pionek_obj.animation.Stop();
         player_animator pa = new player_animator();
         AnimationEvent animationEvent1 = null;
-        string str = "run_001";
-        float num1 = 0.25f;
+        string runAnim = "run_001";
+        float stepDuration = 0.25f;
         for (int index = 0; index < pa.curves.Length; ++index)
             pa.curves[index] = new AnimationCurve();
-        float length1 = pc.pionek_obj.animation["jump_02"].length;
+        float jumpLength = pc.pionek_obj.animation["jump_02"].length;
         if (pc.fieldNo == 0)
             pa.endofAnim = 0.15f;
         pa.curves[0].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.x));
         pa.curves[1].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.y));
         pa.curves[2].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.z));
-        GameObject gameObject1 = null;
-        bool flag1 = false;
+        GameObject forcedTarget = null;
+        bool minusField = false;
         if (pc.GetPawnState() == pionekState.psAtBase) {
-            GameObject gameObject2 = this.fm.GetField(pc.pionek_team, 1);
-            if (gameObject2) {
-                board_field boardField = (board_field)gameObject2.GetComponent(typeof(board_field));
+            GameObject firstField = this.fm.GetField(pc.pionek_team, 1);
+            if (firstField) {
+                board_field boardField = (board_field)firstField.GetComponent(typeof(board_field));
                 Vector3 enterPoint = boardField.GetEnterPoint();
                 if (boardField) {
                     animationEvent1 = new AnimationEvent();
@@ -629,124 +629,124 @@ public class gameplay_manager : MonoBehaviour
                     if (boardField.CheckFieldStatus(pc.pionek_team) == fieldStatus.fsEnemy)
                         pa = this.battlePlaner(pa, boardField, pc, false);
                 }
-                gameObject1 = gameObject2;
+                forcedTarget = firstField;
             }
         } else {
-            int num3 = pc.fieldNo;
-            bool flag2 = true;
-            int num4 = 0;
-            GameObject field1 = null;
-            int num5 = 0;
-            bool flag3 = false;
-            board_field boardField1 = null;
-            // Steps one field at a time. flag2 is true while walking forward; once a field id has
-            // no field, num4 records the last existing id and the remaining steps bounce backwards
-            // from it. Example: last id 40, at 38, throw 5: ids 39, 40, then 41 is missing, so
-            // num4 = 40 and steps 3..5 visit 40-41+40 = 39, 38, 37.
+            int startFieldNo = pc.fieldNo;
+            bool walkingForward = true;
+            int lastFieldId = 0;
+            GameObject stepField = null;
+            int fieldId = 0;
+            bool jumping = false;
+            board_field currentField = null;
+            // Steps one field at a time. walkingForward is true while walking forward; once a
+            // field id has no field, lastFieldId records the last existing id and the remaining
+            // steps bounce backwards from it. Example: last id 40, at 38, throw 5: ids 39, 40,
+            // then 41 is missing, so lastFieldId = 40 and steps 3..5 visit 40-41+40 = 39, 38, 37.
             for (int index = 1; index <= this.currentThrow; ++index) {
-                bool flag4 = index == this.currentThrow;
-                bool flag5 = index == 1;
-                if (flag2) {
-                    num5 = num3 + index;
-                    field1 = this.fm.GetField(this.activeTeam, num5);
-                    if (!field1) {
+                bool isLastStep = index == this.currentThrow;
+                bool isFirstStep = index == 1;
+                if (walkingForward) {
+                    fieldId = startFieldNo + index;
+                    stepField = this.fm.GetField(this.activeTeam, fieldId);
+                    if (!stepField) {
                         // The same iteration continues into the bounce branch below, so this step
-                        // lands on num4 - 1 rather than being lost.
-                        num4 = num5 - 1;
-                        flag2 = false;
+                        // lands on lastFieldId - 1 rather than being lost.
+                        lastFieldId = fieldId - 1;
+                        walkingForward = false;
                     }
                 }
-                if (!flag2) {
-                    num5 = num4 - (num3 + index) + num4;
-                    field1 = this.fm.GetField(this.activeTeam, num5);
+                if (!walkingForward) {
+                    fieldId = lastFieldId - (startFieldNo + index) + lastFieldId;
+                    stepField = this.fm.GetField(this.activeTeam, fieldId);
                 }
-                if (!field1)
+                if (!stepField)
                     break;
-                boardField1 = (board_field)field1.GetComponent(typeof(board_field));
-                gameObject1 = boardField1.gameObject;
+                currentField = (board_field)stepField.GetComponent(typeof(board_field));
+                forcedTarget = currentField.gameObject;
                 // Intermediate fields only need a free slot to walk across; the final field is
                 // rejected only when it is full for this team, since enemies there are captured.
                 // On a blocked field the pawn jumps over it, and a blocked final field ends the
                 // walk.
-                if (!flag4 ? !((board_field)field1.GetComponent(typeof(board_field))).hasFreeSlot() : ((board_field)field1.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull) {
-                    // Breaking here leaves boardField1 at the blocked final field, which is still
+                if (!isLastStep ? !((board_field)stepField.GetComponent(typeof(board_field))).hasFreeSlot() : ((board_field)stepField.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) == fieldStatus.fsFull) {
+                    // Breaking here leaves currentField at the blocked final field, which is still
                     // occupied below; PrepareSelectors does not offer targets that are full for
                     // this team.
-                    if (flag4)
+                    if (isLastStep)
                         break;
-                    else if (flag3)
+                    else if (jumping)
                         continue;
                     else {
-                        flag3 = true;
+                        jumping = true;
                         animationEvent1 = new AnimationEvent();
                         animationEvent1.functionName = "LaunchObjAnim";
                         animationEvent1.stringParameter = "jump_02";
                         animationEvent1.time = pa.endofAnim;
                         pa.AddEvObj(pa.endofAnim, "Spawn", this.pionek_jump_player);
-                        pa.endofAnim = pa.endofAnim + length1;
+                        pa.endofAnim = pa.endofAnim + jumpLength;
                     }
                 } else {
                     // First free field after a run of jumps: the pending jump event is committed
                     // now, and running resumes. The jump time was already added when the jump
                     // started, so no step time is added here.
-                    if (flag3) {
+                    if (jumping) {
                         if (!object.ReferenceEquals(animationEvent1, null))
                             pa.ac.AddEvent(animationEvent1);
                         animationEvent1 = new AnimationEvent();
                         animationEvent1.time = pa.endofAnim;
                         animationEvent1.functionName = "AnimateObjFast";
-                        animationEvent1.stringParameter = str;
+                        animationEvent1.stringParameter = runAnim;
                         pa.ac.AddEvent(animationEvent1);
-                        flag3 = false;
+                        jumping = false;
                     } else {
-                        if (flag5) {
+                        if (isFirstStep) {
                             animationEvent1 = new AnimationEvent();
                             animationEvent1.time = pa.endofAnim;
                             animationEvent1.functionName = "AnimateObjFast";
-                            animationEvent1.stringParameter = str;
+                            animationEvent1.stringParameter = runAnim;
                             pa.ac.AddEvent(animationEvent1);
                         }
-                        pa.endofAnim = pa.endofAnim + num1;
+                        pa.endofAnim = pa.endofAnim + stepDuration;
                     }
-                    Vector3 enterPointEx = boardField1.GetEnterPointEx(pc.pionek_obj);
-                    if (!flag4) {
+                    Vector3 enterPointEx = currentField.GetEnterPointEx(pc.pionek_obj);
+                    if (!isLastStep) {
                         pa.curves[0].AddKey(pa.endofAnim, enterPointEx.x);
                         pa.curves[1].AddKey(pa.endofAnim, enterPointEx.y);
                         pa.curves[2].AddKey(pa.endofAnim, enterPointEx.z);
                     } else {
                         // Negative ids come from bouncing back past zero; the flag selects the
                         // Minus variants of the occupy events at the end.
-                        flag1 = num5 < 0;
-                        pc.onMinusField = flag1;
+                        minusField = fieldId < 0;
+                        pc.onMinusField = minusField;
                         pa.curves[0].AddKey(new Keyframe(pa.endofAnim, enterPointEx.x));
                         pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPointEx.y));
                         pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPointEx.z));
-                        bonusUsage bonusUsage = this.fm.GetBonusUsage(boardField1.bonusSlot);
-                        if (this.allowPowerups && boardField1.bonusSlot && bonusUsage != null && !bonusUsage.IsPickedUp()) {
+                        bonusUsage bonusUsage = this.fm.GetBonusUsage(currentField.bonusSlot);
+                        if (this.allowPowerups && currentField.bonusSlot && bonusUsage != null && !bonusUsage.IsPickedUp()) {
                             bonusUsage.PickUp();
-                            bonus_effect boardField2 = (bonus_effect)boardField1.bonusSlot.GetComponent(typeof(bonus_effect));
-                            pa.AddEvObj(pa.endofAnim, "DigestBonus", boardField1.gameObject);
+                            bonus_effect bonusEffect = (bonus_effect)currentField.bonusSlot.GetComponent(typeof(bonus_effect));
+                            pa.AddEvObj(pa.endofAnim, "DigestBonus", currentField.gameObject);
                             pa.endofAnim = pa.endofAnim + 0.1f;
-                            if (boardField2.IsAnnus()) {
+                            if (bonusEffect.IsAnnus()) {
                                 pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "sad_001");
                                 pa.AddEvObj(pa.endofAnim + 0.025f, "Spawn", this.annus_snd);
-                                float length2 = pc.pionek_obj.animation["sad_001"].length;
-                                pa.endofAnim = pa.endofAnim + length2;
-                                flag2 = false;
+                                float bonusAnimLength = pc.pionek_obj.animation["sad_001"].length;
+                                pa.endofAnim = pa.endofAnim + bonusAnimLength;
+                                walkingForward = false;
                                 // An annus field switches the walk to the backward direction, with
-                                // num4 as the pivot at the current field.
-                                num4 = num5;
+                                // lastFieldId as the pivot at the current field.
+                                lastFieldId = fieldId;
                             } else {
                                 pa.AddEvStr(pa.endofAnim, "AnimateObjFast", "happy_001");
                                 pa.AddEvObj(pa.endofAnim + 0.025f, "Spawn", this.bonus_snd);
-                                float length2 = pc.pionek_obj.animation["happy_001"].length;
-                                pa.endofAnim = pa.endofAnim + length2;
+                                float bonusAnimLength = pc.pionek_obj.animation["happy_001"].length;
+                                pa.endofAnim = pa.endofAnim + bonusAnimLength;
                             }
                             // A bonus-roll field ends the walk and forces another roll:
                             // currentThrow becomes 6 and canReroll is set, and sixsInRow is
                             // lowered first because the gpWaitForThrow branch counts the forced 6
                             // as a real six again.
-                            if (boardField2.IsBonusRoll()) {
+                            if (bonusEffect.IsBonusRoll()) {
                                 this.currentThrow = 6;
                                 this.canReroll = true;
                                 index = 6;
@@ -754,16 +754,16 @@ public class gameplay_manager : MonoBehaviour
                                 break;
                             } else {
                                 // Other bonuses restart the walk from this field with a new step
-                                // count. When bouncing back, the count is capped at num5 - 1 so
-                                // the walk cannot go below field 1. Example: num5 3, bounce, new
+                                // count. When bouncing back, the count is capped at fieldId - 1 so
+                                // the walk cannot go below field 1. Example: fieldId 3, bounce, new
                                 // move 5 gives currentThrow 2. Setting index to 0 makes the loop's
                                 // increment start again at 1.
-                                int newMove = boardField2.GetNewMove(this.currentThrow);
-                                this.currentThrow = !flag2 && num5 - 1 <= newMove ? Mathf.Min(newMove, num5 - 1) : newMove;
+                                int newMove = bonusEffect.GetNewMove(this.currentThrow);
+                                this.currentThrow = !walkingForward && fieldId - 1 <= newMove ? Mathf.Min(newMove, fieldId - 1) : newMove;
                                 index = 0;
-                                num3 = num5;
+                                startFieldNo = fieldId;
                                 pionek_drager.gm = this;
-                                pa.AddEvStr(pa.endofAnim, "gmDisplayText", boardField2.GetBonusText());
+                                pa.AddEvStr(pa.endofAnim, "gmDisplayText", bonusEffect.GetBonusText());
                                 pa.endofAnim = pa.endofAnim + 0.1f;
                                 pa.curves[0].AddKey(new Keyframe(pa.endofAnim, enterPointEx.x));
                                 pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPointEx.y));
@@ -773,12 +773,12 @@ public class gameplay_manager : MonoBehaviour
                                 pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPointEx.y));
                                 pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPointEx.z));
                             }
-                        } else if (boardField1.CheckFieldStatus(this.activeTeam) == fieldStatus.fsEnemy) {
-                            pa = this.battlePlaner(pa, boardField1, pc, flag1);
-                            gameObject1 = boardField1.gameObject;
+                        } else if (currentField.CheckFieldStatus(this.activeTeam) == fieldStatus.fsEnemy) {
+                            pa = this.battlePlaner(pa, currentField, pc, minusField);
+                            forcedTarget = currentField.gameObject;
                         }
-                        if (boardField1.isEndingField) {
-                            pa = this.victoryJump(pa, boardField1, pc);
+                        if (currentField.isEndingField) {
+                            pa = this.victoryJump(pa, currentField, pc);
                             pc.SetPawnState(pionekState.psFinished);
                             if (gameplay_manager.UseSound)
                                 UnityEngine.Object.Instantiate(this.victory_sound_player);
@@ -812,33 +812,33 @@ public class gameplay_manager : MonoBehaviour
                             }
                             // Clears the forced-occupy target so a finished pawn does not take a
                             // field slot.
-                            gameObject1 = null;
-                        } else if (this.allowShortcuts && boardField1.isShortcutForTeam(pc.pionek_team)) {
-                            board_field boardField2 = null;
+                            forcedTarget = null;
+                        } else if (this.allowShortcuts && currentField.isShortcutForTeam(pc.pionek_team)) {
+                            board_field chainEnd = null;
                             int nextFieldId;
                             // Follows the shortcut chain to its last field (next id 0) only to
                             // test whether that field can take the pawn. Each id is assumed to
                             // resolve to an existing field, since GetField's result is
                             // dereferenced without a check.
-                            for (nextFieldId = boardField1.GetNextFieldID(pc.pionek_team, true); nextFieldId != 0; nextFieldId = boardField2.GetNextFieldID(pc.pionek_team, true))
-                                boardField2 = (board_field)this.fm.GetField(pc.pionek_team, nextFieldId).GetComponent(typeof(board_field));
-                            gameObject1 = boardField2.gameObject;
-                            if (boardField2.CheckFieldStatus(pc.pionek_team) != fieldStatus.fsFull) {
-                                board_field boardField3 = null;
+                            for (nextFieldId = currentField.GetNextFieldID(pc.pionek_team, true); nextFieldId != 0; nextFieldId = chainEnd.GetNextFieldID(pc.pionek_team, true))
+                                chainEnd = (board_field)this.fm.GetField(pc.pionek_team, nextFieldId).GetComponent(typeof(board_field));
+                            forcedTarget = chainEnd.gameObject;
+                            if (chainEnd.CheckFieldStatus(pc.pionek_team) != fieldStatus.fsFull) {
+                                board_field chainField = null;
                                 // Second walk over the same chain, this time keying the run to
                                 // each shortcut field and fighting enemies on the way.
-                                for (int nextFieldId1 = boardField1.GetNextFieldID(pc.pionek_team, true); nextFieldId1 != 0; nextFieldId1 = boardField3.GetNextFieldID(pc.pionek_team, true))
+                                for (int chainFieldId = currentField.GetNextFieldID(pc.pionek_team, true); chainFieldId != 0; chainFieldId = chainField.GetNextFieldID(pc.pionek_team, true))
                                 {
-                                    boardField3 = (board_field)this.fm.GetField(pc.pionek_team, nextFieldId1).GetComponent(typeof(board_field));
-                                    if (!boardField3)
+                                    chainField = (board_field)this.fm.GetField(pc.pionek_team, chainFieldId).GetComponent(typeof(board_field));
+                                    if (!chainField)
                                         break;
-                                    Vector3 enterPoint = boardField3.GetEnterPoint();
-                                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", str);
-                                    pa.endofAnim = pa.endofAnim + num1;
+                                    Vector3 enterPoint = chainField.GetEnterPoint();
+                                    pa.AddEvStr(pa.endofAnim, "AnimateObjFast", runAnim);
+                                    pa.endofAnim = pa.endofAnim + stepDuration;
                                     pa.AddToCurves(pa.endofAnim, enterPoint);
-                                    if (boardField3.CheckFieldStatus(pc.pionek_team) == fieldStatus.fsEnemy)
-                                        pa = this.battlePlaner(pa, boardField3, pc, false);
-                                    gameObject1 = boardField3.gameObject;
+                                    if (chainField.CheckFieldStatus(pc.pionek_team) == fieldStatus.fsEnemy)
+                                        pa = this.battlePlaner(pa, chainField, pc, false);
+                                    forcedTarget = chainField.gameObject;
                                 }
                             }
                         }
@@ -847,18 +847,18 @@ public class gameplay_manager : MonoBehaviour
             }
             // The old field is looked up with pc.fieldNo, which still names the field the move
             // started from even when a redirecting bonus restarted the walk.
-            GameObject field2 = this.fm.GetField(this.activeTeam, pc.fieldNo);
-            if (field2)
-                ((board_field)field2.GetComponent(typeof(board_field))).freeSlotContaining(pc.pionek_obj);
-            if (boardField1)
+            GameObject oldField = this.fm.GetField(this.activeTeam, pc.fieldNo);
+            if (oldField)
+                ((board_field)oldField.GetComponent(typeof(board_field))).freeSlotContaining(pc.pionek_obj);
+            if (currentField)
             {
-                if (boardField1.isEndingField)
+                if (currentField.isEndingField)
                 {
-                    pa = this.victoryJump(pa, boardField1, pc);
+                    pa = this.victoryJump(pa, currentField, pc);
                 }
                 else
                 {
-                    boardField1.ocupySlotPC(pc);
+                    currentField.ocupySlotPC(pc);
                 }
             }
         }
@@ -868,10 +868,10 @@ public class gameplay_manager : MonoBehaviour
         pa.ApplyCurves();
         pa.AddEvObj(pa.endofAnim, "EndMove", this.gameObject);
         pa.AddEvStr(pa.endofAnim - 0.1f, "LaunchObjAnim", "idle_001");
-        if (flag1)
-            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldForcedMinus", gameObject1);
+        if (minusField)
+            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldForcedMinus", forcedTarget);
         else
-            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldForced", gameObject1);
+            pa.AddEvObj(pa.endofAnim + 0.1f, "OcupyFieldForced", forcedTarget);
         return pa.ac;
     }
 
@@ -941,7 +941,7 @@ public class gameplay_manager : MonoBehaviour
     public virtual void Update() {
         this.textHider = this.textHider - UnityEngine.Time.deltaTime;
         this.bLockMoves = this.textHider > 0f;
-        bool flag1 = false;
+        bool canStart = false;
         if (gameplay_manager.bGameHasFinished && this.currentState != gameplayState.gpGameOver) {
             this.EndGame();
             gameplay_manager.bGameHasFinished = false;
@@ -959,12 +959,12 @@ public class gameplay_manager : MonoBehaviour
                     this.StartCoroutine(this.showRoll(this.currentThrow.ToString(), teamName.currentTeam));
                     // On a six the AI first looks for field moves only, and considers leaving base
                     // only when none exist.
-                    flag1 = this.CheckCanStart();
+                    canStart = this.CheckCanStart();
                     this.filledSelectors = 0;
                     if (this.currentThrow == 6)
                         this.filledSelectors = this.PrepareSelectors(false, prep_sel_mode.psmCheckCycle);
                     if (this.filledSelectors == 0)
-                        this.filledSelectors = this.PrepareSelectors(flag1, prep_sel_mode.psmCheckCycle);
+                        this.filledSelectors = this.PrepareSelectors(canStart, prep_sel_mode.psmCheckCycle);
                     this.acm = false;
                 }
             } else {
@@ -979,8 +979,8 @@ public class gameplay_manager : MonoBehaviour
                     this.StartCoroutine(this.showRoll(this.currentThrow.ToString(), teamName.currentTeam));
                     this.im.ResetLTV();
                     this.pm.AwaitSelection(this.activeTeam);
-                    flag1 = this.CheckCanStart();
-                    this.filledSelectors = this.PrepareSelectors(flag1, prep_sel_mode.psmAny);
+                    canStart = this.CheckCanStart();
+                    this.filledSelectors = this.PrepareSelectors(canStart, prep_sel_mode.psmAny);
                     if (this.filledSelectors > 0)
                         this.ActivateSelectors(!this.isAI, true);
                 } else if (this.currentThrow == -1) {
@@ -1006,7 +1006,7 @@ public class gameplay_manager : MonoBehaviour
                 this.canReroll = false;
             }
         } else if (this.currentState == gameplayState.gpWaitForMove) {
-            bool flag2 = this.CheckCanStart();
+            bool canLeaveBase = this.CheckCanStart();
             // The AI moves only after AICanMove has set acm. With no move the turn passes, but
             // only once any roll text has stopped locking moves.
             if (!this.isAI || this.acm) {
@@ -1126,8 +1126,8 @@ public class gameplay_manager : MonoBehaviour
     /// First unoccupied base slot of the team, or null when all are taken or the team is unknown.
     /// </summary>
     public virtual GameObject GetFirstFreeSlot(teamName forTeam) {
-        GameObject gameObject1 = null;
-        GameObject gameObject2 = null;
+        GameObject freeSlot = null;
+        GameObject slot = null;
         int index1 = 0;
         int length1 = this.players.Length;
         while (index1 < length1) {
@@ -1135,9 +1135,9 @@ public class gameplay_manager : MonoBehaviour
                 int index2 = 0;
                 int length2 = this.players[index1].bases.Length;
                 while (index2 < length2) {
-                    gameObject2 = this.players[index1].bases[index2];
-                    if (!((baseField)gameObject2.GetComponent(typeof(baseField))).isOcupied()) {
-                        gameObject1 = gameObject2;
+                    slot = this.players[index1].bases[index2];
+                    if (!((baseField)slot.GetComponent(typeof(baseField))).isOcupied()) {
+                        freeSlot = slot;
                         break;
                     } else
                         ++index2;
@@ -1145,7 +1145,7 @@ public class gameplay_manager : MonoBehaviour
             }
             ++index1;
         }
-        return gameObject1;
+        return freeSlot;
     }
 
     /// <summary>
