@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 
@@ -52,7 +51,7 @@ public class ShowFps : MonoBehaviour
 			}
 			// Average over the window, e.g. 75 frames in 1.25 s gives "60.00FPS".
 			float fps = (float) (this.frames / (realtimeSinceStartup - this.lastInterval));
-			this.gui.text = RuntimeServices.op_Addition(fps.ToString("f2"), "FPS");
+			this.gui.text = fps.ToString("f2") + "FPS";
 			this.frames = 0;
 			this.lastInterval = realtimeSinceStartup;
 		}

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
-using Boo.Lang;
 
 [Serializable]
 public class gameplay_manager : MonoBehaviour
@@ -112,7 +109,7 @@ public class gameplay_manager : MonoBehaviour
         material.SetPass(0);
         GL.PushMatrix();
         GL.LoadProjectionMatrix(camera.projectionMatrix);
-        GL.Begin(1);
+        GL.Begin(GL.LINES);
         Vector3 currentPoint = from;
         Vector3 previousPoint = from;
         int stepIndex = 1;
@@ -169,12 +166,9 @@ public class gameplay_manager : MonoBehaviour
 
     public virtual void AnimDice(teamName team) {
         int teamNumber = this.GetTeamNumber(team);
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.dph.getConnectedDice());
-        while (enumerator.MoveNext()) {
-            DicePlus dicePlus = (DicePlus)RuntimeServices.Coerce(enumerator.Current, typeof(DicePlus));
+        foreach (DicePlus dicePlus in this.dph.getConnectedDice()) {
             if (this.players[teamNumber].plState != teamState.teamAI) {
                 dicePlus.runBlinkAnimation(DicePlusConnector.LedFace.Center, 100, this.players[teamNumber].plColorFlash, 200, 300, 5);
-                UnityRuntimeServices.Update(enumerator, dicePlus);
             }
         }
     }
@@ -429,7 +423,7 @@ public class gameplay_manager : MonoBehaviour
         if (this.teleportPrefab)
             pionek_drager.telPref = this.teleportPrefab;
         this.currentState = gameplayState.gpPausedMenu;
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         int index = 0;
         int length = this.selectors.Length;
         while (index < length) {

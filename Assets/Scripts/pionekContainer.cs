@@ -77,7 +77,7 @@ public class pionekContainer : MonoBehaviour
 		dqState res = dqState.dqsEmpty;
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( dragersQueue ); i++)
+		for (; i < dragersQueue.Length; i++)
 		{
 			if (!dragersQueue[i])
 			{
@@ -106,7 +106,7 @@ public class pionekContainer : MonoBehaviour
 	{
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( dragersQueue ); i++)
+		for (; i < dragersQueue.Length; i++)
 		if (!dragersQueue[i])
 		{
 			dragersQueue[i] = dobj;
@@ -117,7 +117,7 @@ public class pionekContainer : MonoBehaviour
 
 	public virtual void ClearAllDragers()
 	{
-		for (int i = 0; i < UnityScript.Lang.Extensions.get_length( dragersQueue ); i++)
+		for (int i = 0; i < dragersQueue.Length; i++)
 		if (dragersQueue[i])
 		{
 			Object.Destroy(dragersQueue[i]);
@@ -132,7 +132,7 @@ public class pionekContainer : MonoBehaviour
 	{
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( dragersQueue ); i++)
+		for (; i < dragersQueue.Length; i++)
 		if (dragersQueue[i] && !((pionek_drager) dragersQueue[i].GetComponent(typeof(pionek_drager))).started)
 		{
 			Object.Destroy(dragersQueue[i]);
@@ -150,7 +150,7 @@ public class pionekContainer : MonoBehaviour
 		float oldestTime = 0f;
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( dragersQueue ); i++)
+		for (; i < dragersQueue.Length; i++)
 		{
 			if (!dragersQueue[i])
 			{

@@ -38,7 +38,7 @@ public class pionki_manager : MonoBehaviour
 			return result;
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
+		for (; i < pTable.Length; i++)
 		if (objToCheck == pTable[i].pionek_obj)
 		{
 			result = pTable[i].pionek_team;
@@ -52,7 +52,7 @@ public class pionki_manager : MonoBehaviour
 		pionekContainer match = null;
 		int i = 0;
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
+		for (; i < pTable.Length; i++)
 			if (pTable[i].pionek_obj == go) {
 				match = pTable[i];
 				break;
@@ -69,7 +69,7 @@ public class pionki_manager : MonoBehaviour
 		int finalState = 0;
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
+		for (; i < pTable.Length; i++)
 		{
 			int pawnState = (int)pTable[i].GetPawnState();
 			if (pTable[i].pionek_team == forTeam)
@@ -85,12 +85,12 @@ public class pionki_manager : MonoBehaviour
 	public virtual int FindFirstFinishedTeamIndex()
 	{
 		int i = 0;
-		while (i < UnityScript.Lang.Extensions.get_length( pTable ))
+		while (i < pTable.Length)
 		{
 			if (pTable[i].GetPawnState() == pionekState.psFinished)
 			{
 				int j = 0;
-				while (j < UnityScript.Lang.Extensions.get_length(gameplay_manager.instance.players))
+				while (j < gameplay_manager.instance.players.Length)
 				{
 					if (gameplay_manager.instance.players[j].plName == pTable[i].pionek_team)
 						return j;
@@ -106,15 +106,15 @@ public class pionki_manager : MonoBehaviour
 	{
 		// Every init object must carry a pionekContainer, because later loops do not test for
 		// null.
-		pTable = new pionekContainer[UnityScript.Lang.Extensions.get_length(pionkiInitTab)];
+		pTable = new pionekContainer[pionkiInitTab.Length];
 		int i = default(int);
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( pionkiInitTab ); i++)
+		for (; i < pionkiInitTab.Length; i++)
 			pTable[i] = (pionekContainer) pionkiInitTab[i].GetComponent(typeof(pionekContainer));
 			
 		// Set all pawns as idle - this assumes that there is no animation
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
+		for (; i < pTable.Length; i++)
 			pTable[i].idleState = true;
 
 		timeToGetBored = 0;
@@ -153,7 +153,7 @@ public class pionki_manager : MonoBehaviour
 
 		// Iterate through pawns
 		i = 0;
-		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
+		for (; i < pTable.Length; i++)
 		{
 			// Skip idle pawns or wrong team
 			if (!pTable[i].idleState || pTable[i].pionek_team != ActiveTeam)
@@ -200,7 +200,7 @@ public class pionki_manager : MonoBehaviour
 		int i = default(int);
 		i = 0;
 		// A pawn counts as idle again once nothing plays or it is back in idle_001.
-		for (; i < UnityScript.Lang.Extensions.get_length( pTable ); i++)
+		for (; i < pTable.Length; i++)
 		if (!pTable[i].idleState && (!pTable[i].pionek_obj.animation.isPlaying || pTable[i].pionek_obj.animation.IsPlaying("idle_001")))
 			pTable[i].idleState = true;
 		// Check for passed bored time

@@ -81,6 +81,7 @@ namespace UnityEngine
 
 	public static class GL
 	{
+		public const int LINES = 1;
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
 		public static void LoadProjectionMatrix(Matrix4x4 mat) { }

@@ -1,4 +1,4 @@
-// Stand-ins for Unity's Screen, Application, Input and Debug, whose answers come from the host
+// Stand-ins for Unity's Screen, SleepTimeout, Application, Input and Debug, whose answers come from the host
 // (Engine), and for the attributes and enums that the scripts name.
 using System;
 
@@ -9,6 +9,8 @@ namespace UnityEngine
 		public static int width = 1280, height = 720, sleepTimeout;
 		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Application
 	{
