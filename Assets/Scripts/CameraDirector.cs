@@ -565,9 +565,9 @@ public class CameraDirector : MonoBehaviour {
 		if (!projectionInterp || !mainCamera) {
 			return;
 		}
-		// Adding 0f forces float division for the aspect ratio; e.g. 1920x1080 gives 1.777.
-		float width = Screen.width + 0f;
-		float height = Screen.height + 0f;
+		// Float division for the aspect ratio; e.g. 1920x1080 gives 1.777.
+		float width = Screen.width;
+		float height = Screen.height;
 		float screen = width / height;
 		float fov;
 		Matrix4x4 mat = default(Matrix4x4);

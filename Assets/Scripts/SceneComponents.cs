@@ -282,13 +282,13 @@ public class FollowTransform : MonoBehaviour
 		position.x = x;
 		this.thisTransform.position = position;
 		float y = Mathf.SmoothDamp(this.thisTransform.position.y, this.targetTransform.position.y, ref this.velocity.y, this.smoothTime);
-		Vector3 position2 = this.thisTransform.position;
-		position2.y = y;
-		this.thisTransform.position = position2;
+		position = this.thisTransform.position;
+		position.y = y;
+		this.thisTransform.position = position;
 		float z = Mathf.SmoothDamp(this.thisTransform.position.z, this.targetTransform.position.z, ref this.velocity.z, this.smoothTime);
-		Vector3 position3 = this.thisTransform.position;
-		position3.z = z;
-		this.thisTransform.position = position3;
+		position = this.thisTransform.position;
+		position.z = z;
+		this.thisTransform.position = position;
 		if (this.faceForward)
 		{
 			float forwardX = Mathf.SmoothDamp(this.thisTransform.forward.x, this.targetTransform.forward.x, ref this.Fvelocity.x, this.smoothTime);
@@ -298,13 +298,13 @@ public class FollowTransform : MonoBehaviour
 			// unit vector.
 			this.thisTransform.forward = forward;
 			float forwardY = Mathf.SmoothDamp(this.thisTransform.forward.y, this.targetTransform.forward.y, ref this.Fvelocity.y, this.smoothTime);
-			Vector3 forward2 = this.thisTransform.forward;
-			forward2.y = forwardY;
-			this.thisTransform.forward = forward2;
+			forward = this.thisTransform.forward;
+			forward.y = forwardY;
+			this.thisTransform.forward = forward;
 			float forwardZ = Mathf.SmoothDamp(this.thisTransform.forward.z, this.targetTransform.forward.z, ref this.Fvelocity.z, this.smoothTime);
-			Vector3 forward3 = this.thisTransform.forward;
-			forward3.z = forwardZ;
-			this.thisTransform.forward = forward3;
+			forward = this.thisTransform.forward;
+			forward.z = forwardZ;
+			this.thisTransform.forward = forward;
 		}
 	}
 

@@ -225,14 +225,14 @@ public class board_field : MonoBehaviour
 			for (int i = 0;i < sloty.Length; i++) {
 				if (sloty[i]) {
 					pionekContainer pc = sloty[i].GetComponent<pionekContainer>();
-					int pbonus = 0;
+					int idOffset = 0;
 					// Pieces with a negative fieldNo are counted 52 lower, matching how
 					// ocupySlotPC stores them.
 					if (pc && pc.fieldNo < 0)
-						pbonus = 52;
+						idOffset = 52;
 					// Drops a slot whose piece has left or now reports another square, and any
 					// later slot repeating an earlier piece.
-					if (!pc || (pc.fieldNo != GetFieldID(pc.pionek_team) - pbonus)) {
+					if (!pc || (pc.fieldNo != GetFieldID(pc.pionek_team) - idOffset)) {
 						sloty[i] = null;
 					}
 					else {
@@ -319,11 +319,11 @@ public class board_field : MonoBehaviour
 			return -1;
 
 		int ret = ocupySlot(with.pionek_obj);
-		int pbonus = 0;
+		int idOffset = 0;
 		if (with.onMinusField)
-			pbonus = 52;
+			idOffset = 52;
 		if (ret != -1)
-			with.fieldNo = GetFieldID(with.pionek_team) - pbonus;
+			with.fieldNo = GetFieldID(with.pionek_team) - idOffset;
 		return ret;
 	}
 	

@@ -64,8 +64,8 @@ public class fields_manager : MonoBehaviour
 	public virtual void respawnBonuses(bool respAll)
 	{
 		bool foundEmpty = false;
-		float olddest = 0;
-		int old = -1;
+		float oldestTime = 0;
+		int oldest = -1;
 		if (respAll)
 			gameplay_manager.UseSound = false;
 		for (int i = 0; i < usedBonuses.Length; ++i)
@@ -77,15 +77,15 @@ public class fields_manager : MonoBehaviour
 				if (respAll == false)
 					break;
 			}
-			else if ( (old == -1) || (olddest > usedBonuses[i].spawnTime) )
+			else if ( (oldest == -1) || (oldestTime > usedBonuses[i].spawnTime) )
 			{
-				old = i;
-				olddest = usedBonuses[i].spawnTime;
+				oldest = i;
+				oldestTime = usedBonuses[i].spawnTime;
 			}
 		}
-		if (foundEmpty == false && old > -1)
+		if (foundEmpty == false && oldest > -1)
 		{
-			spawnBonusNo(old);
+			spawnBonusNo(oldest);
 		}
 		gameplay_manager.UseSound = true;
 	}
@@ -105,11 +105,11 @@ public class fields_manager : MonoBehaviour
 		GameObject retV = null;
 		// Numbers 52 and above, or below 0, are matched against the square numbered 52 less or 52
 		// more, so stepping past either end wraps.
-		int ffile = (fno >= 0) ? (fno <= 51 ? 0 : 52) : -52;
+		int idOffset = (fno >= 0) ? (fno <= 51 ? 0 : 52) : -52;
 		
 		for (int i = 0; i < fieldsTable.Length; i++) {
 			board_field fs = fieldsTable[i].GetComponent<board_field>();
-			if (fs.GetFieldID(forTeam) + ffile == fno) {
+			if (fs.GetFieldID(forTeam) + idOffset == fno) {
 				retV = fs.gameObject;
 				break;
 			}
@@ -123,11 +123,11 @@ public class fields_manager : MonoBehaviour
 	public virtual GameObject GetField(teamName forTeam, int fno)
 	{
 		GameObject retV = null;
-		int ffile = (fno >= 0) ? 0 : -52;
+		int idOffset = (fno >= 0) ? 0 : -52;
 		
 		for (int i = 0; i < fieldsTable.Length; i++) {
 			board_field fs = fieldsTable[i].GetComponent<board_field>();
-			if (fs.GetFieldID(forTeam) + ffile == fno) {
+			if (fs.GetFieldID(forTeam) + idOffset == fno) {
 				retV = fs.gameObject;
 				break;
 			}

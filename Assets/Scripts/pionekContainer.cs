@@ -75,8 +75,7 @@ public class pionekContainer : MonoBehaviour
 	public virtual dqState CheckDragersQueueState()
 	{
 		dqState res = dqState.dqsEmpty;
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < dragersQueue.Length; i++)
 		{
 			if (!dragersQueue[i])
@@ -104,8 +103,7 @@ public class pionekContainer : MonoBehaviour
 	/// </summary>
 	public virtual bool AddDrager(GameObject dobj)
 	{
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < dragersQueue.Length; i++)
 		if (!dragersQueue[i])
 		{
@@ -130,8 +128,7 @@ public class pionekContainer : MonoBehaviour
 	/// </summary>
 	public virtual void ClearWaitingDragers()
 	{
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < dragersQueue.Length; i++)
 		if (dragersQueue[i] && !((pionek_drager) dragersQueue[i].GetComponent(typeof(pionek_drager))).started)
 		{
@@ -148,8 +145,7 @@ public class pionekContainer : MonoBehaviour
 	{
 		int oldestDrag = -1;
 		float oldestTime = 0f;
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < dragersQueue.Length; i++)
 		{
 			if (!dragersQueue[i])

@@ -36,8 +36,7 @@ public class pionki_manager : MonoBehaviour
 		teamName result = teamName.noTeam;
 		if (!objToCheck)
 			return result;
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < pTable.Length; i++)
 		if (objToCheck == pTable[i].pionek_obj)
 		{
@@ -51,7 +50,6 @@ public class pionki_manager : MonoBehaviour
 	{
 		pionekContainer match = null;
 		int i = 0;
-		i = 0;
 		for (; i < pTable.Length; i++)
 			if (pTable[i].pionek_obj == go) {
 				match = pTable[i];
@@ -67,8 +65,7 @@ public class pionki_manager : MonoBehaviour
 	public virtual pionekState CheckPlayerState(teamName forTeam)
 	{
 		int finalState = 0;
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < pTable.Length; i++)
 		{
 			int pawnState = (int)pTable[i].GetPawnState();
@@ -107,8 +104,7 @@ public class pionki_manager : MonoBehaviour
 		// Every init object must carry a pionekContainer, because later loops do not test for
 		// null.
 		pTable = new pionekContainer[pionkiInitTab.Length];
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		for (; i < pionkiInitTab.Length; i++)
 			pTable[i] = (pionekContainer) pionkiInitTab[i].GetComponent(typeof(pionekContainer));
 			
@@ -142,7 +138,7 @@ public class pionki_manager : MonoBehaviour
 	// This checks for pawn touched with ray (cast from touch outwards)
 	public virtual bool RayCheck(Ray aRay)
 	{
-		int i = default(int);
+		int i;
 		RaycastHit hit = new RaycastHit();
 		// The closest pawn for current team
 		int closestPawn = -1;
@@ -197,8 +193,7 @@ public class pionki_manager : MonoBehaviour
 	public virtual void Update()
 	{
 		// Check for finished animations
-		int i = default(int);
-		i = 0;
+		int i = 0;
 		// A pawn counts as idle again once nothing plays or it is back in idle_001.
 		for (; i < pTable.Length; i++)
 		if (!pTable[i].idleState && (!pTable[i].pionek_obj.animation.isPlaying || pTable[i].pionek_obj.animation.IsPlaying("idle_001")))
