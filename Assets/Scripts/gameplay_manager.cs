@@ -139,8 +139,8 @@ public class gameplay_manager : MonoBehaviour
         if (this.whereToGoReminderTime > 0f)
             return;
         int index = 0;
-        int num = this.selectors.Length;
-        while (index < num) {
+        int count = this.selectors.Length;
+        while (index < count) {
             pionki_selection pionkiSelection = this.selectors[index];
             if (pionkiSelection != null && pionkiSelection.bIsActive) {
                 Vector3 origin = pionkiSelection.pionek.transform.position + pionki_selection.pawnHeightOffset;
@@ -194,9 +194,9 @@ public class gameplay_manager : MonoBehaviour
         }
         this.ShowTrophyIcon(mode == CameraMode.CM_TopView);
         pionki_selection[] selectorsList = this.selectors;
-        int num = 0;
-        for (length = selectorsList.Length; num < length; ++num)
-            selectorsList[num].AdjustScale();
+        int selectorIndex = 0;
+        for (length = selectorsList.Length; selectorIndex < length; ++selectorIndex)
+            selectorsList[selectorIndex].AdjustScale();
     }
 
     public virtual void OnChangeCameraView(teamName team) {
@@ -235,16 +235,16 @@ public class gameplay_manager : MonoBehaviour
     }
 
     public virtual void ActivateSelectors(bool doActivate, bool emitersOnly) {
-        for (int index1 = 0; index1 < this.selectors.Length; ++index1) {
+        for (int index = 0; index < this.selectors.Length; ++index) {
             // A pawn drawing is requested only for a selector whose target matches an earlier one,
             // so a shared destination is marked once per extra pawn.
             bool drawPionek = false;
-            for (int index2 = 0; index2 < index1; ++index2) {
-                if (this.selectors[index1].atTarget == this.selectors[index2].atTarget)
+            for (int earlier = 0; earlier < index; ++earlier) {
+                if (this.selectors[index].atTarget == this.selectors[earlier].atTarget)
                     drawPionek = true;
             }
-            if (this.selectors[index1] != null && (this.selectors[index1].pionek || !doActivate))
-                this.selectors[index1].StartEmiter(doActivate, drawPionek, index1 == 0);
+            if (this.selectors[index] != null && (this.selectors[index].pionek || !doActivate))
+                this.selectors[index].StartEmiter(doActivate, drawPionek, index == 0);
         }
     }
 
@@ -370,13 +370,13 @@ public class gameplay_manager : MonoBehaviour
     /// and misses the last index.
     /// </summary>
     public virtual bool activateNextTeam() {
-        int index1 = this.GetTeamNumber(this.activeTeam);
-        for (int index2 = index1 + 1; index2 < index1 + this.players.Length; ++index2) {
-            teamState plState = this.players[index2 % this.players.Length].plState;
+        int currentIndex = this.GetTeamNumber(this.activeTeam);
+        for (int candidate = currentIndex + 1; candidate < currentIndex + this.players.Length; ++candidate) {
+            teamState plState = this.players[candidate % this.players.Length].plState;
             if (((plState & teamState.teamPlayable) != 0)) {
-                this.activateTeam(this.players[index2 % this.players.Length].plName);
-                this.actTeamNumba = index2 % this.players.Length;
-                if (this.actTeamNumba < index1 && this.allowPowerups)
+                this.activateTeam(this.players[candidate % this.players.Length].plName);
+                this.actTeamNumba = candidate % this.players.Length;
+                if (this.actTeamNumba < currentIndex && this.allowPowerups)
                     this.fm.respawnBonuses(false);
                 return true;
             }
@@ -574,7 +574,7 @@ public class gameplay_manager : MonoBehaviour
             return null;
         pc.pionek_obj.animation.Stop();
         player_animator pa = new player_animator();
-        AnimationEvent animationEvent1 = null;
+        AnimationEvent animationEvent = null;
         string runAnim = "run_001";
         float stepDuration = 0.25f;
         for (int index = 0; index < pa.curves.Length; ++index)
@@ -593,16 +593,16 @@ public class gameplay_manager : MonoBehaviour
                 board_field boardField = (board_field)firstField.GetComponent(typeof(board_field));
                 Vector3 enterPoint = boardField.GetEnterPoint();
                 if (boardField) {
-                    animationEvent1 = new AnimationEvent();
-                    animationEvent1.time = 0f;
-                    animationEvent1.functionName = "LaunchObjAnim";
-                    animationEvent1.stringParameter = "teleport-in_001";
-                    pa.ac.AddEvent(animationEvent1);
+                    animationEvent = new AnimationEvent();
+                    animationEvent.time = 0f;
+                    animationEvent.functionName = "LaunchObjAnim";
+                    animationEvent.stringParameter = "teleport-in_001";
+                    pa.ac.AddEvent(animationEvent);
                     float fadeDuration = pc.fadeComponent.fadeDuration;
-                    animationEvent1 = new AnimationEvent();
-                    animationEvent1.time = pa.endofAnim;
-                    animationEvent1.functionName = "FadeOutPawn";
-                    pa.ac.AddEvent(animationEvent1);
+                    animationEvent = new AnimationEvent();
+                    animationEvent.time = pa.endofAnim;
+                    animationEvent.functionName = "FadeOutPawn";
+                    pa.ac.AddEvent(animationEvent);
                     pa.endofAnim = pa.endofAnim + (fadeDuration + 0.05f);
                     pa.curves[0].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.x));
                     pa.curves[1].AddKey(new Keyframe(pa.endofAnim, pc.pionek_obj.transform.position.y));
@@ -612,10 +612,10 @@ public class gameplay_manager : MonoBehaviour
                     pa.curves[1].AddKey(new Keyframe(pa.endofAnim, enterPoint.y));
                     pa.curves[2].AddKey(new Keyframe(pa.endofAnim, enterPoint.z));
                     pa.endofAnim = pa.endofAnim + 0.1f;
-                    animationEvent1 = new AnimationEvent();
-                    animationEvent1.time = pa.endofAnim;
-                    animationEvent1.functionName = "FadeInPawn";
-                    pa.ac.AddEvent(animationEvent1);
+                    animationEvent = new AnimationEvent();
+                    animationEvent.time = pa.endofAnim;
+                    animationEvent.functionName = "FadeInPawn";
+                    pa.ac.AddEvent(animationEvent);
                     pa.endofAnim = pa.endofAnim + (fadeDuration + 0.05f);
                     this.freeBaseWith(pc.pionek_obj, this.activeTeam);
                     pc.updateField(1);
@@ -672,10 +672,10 @@ public class gameplay_manager : MonoBehaviour
                         continue;
                     else {
                         jumping = true;
-                        animationEvent1 = new AnimationEvent();
-                        animationEvent1.functionName = "LaunchObjAnim";
-                        animationEvent1.stringParameter = "jump_02";
-                        animationEvent1.time = pa.endofAnim;
+                        animationEvent = new AnimationEvent();
+                        animationEvent.functionName = "LaunchObjAnim";
+                        animationEvent.stringParameter = "jump_02";
+                        animationEvent.time = pa.endofAnim;
                         pa.AddEvObj(pa.endofAnim, "Spawn", this.pionek_jump_player);
                         pa.endofAnim = pa.endofAnim + jumpLength;
                     }
@@ -684,21 +684,21 @@ public class gameplay_manager : MonoBehaviour
                     // now, and running resumes. The jump time was already added when the jump
                     // started, so no step time is added here.
                     if (jumping) {
-                        if (!object.ReferenceEquals(animationEvent1, null))
-                            pa.ac.AddEvent(animationEvent1);
-                        animationEvent1 = new AnimationEvent();
-                        animationEvent1.time = pa.endofAnim;
-                        animationEvent1.functionName = "AnimateObjFast";
-                        animationEvent1.stringParameter = runAnim;
-                        pa.ac.AddEvent(animationEvent1);
+                        if (!object.ReferenceEquals(animationEvent, null))
+                            pa.ac.AddEvent(animationEvent);
+                        animationEvent = new AnimationEvent();
+                        animationEvent.time = pa.endofAnim;
+                        animationEvent.functionName = "AnimateObjFast";
+                        animationEvent.stringParameter = runAnim;
+                        pa.ac.AddEvent(animationEvent);
                         jumping = false;
                     } else {
                         if (isFirstStep) {
-                            animationEvent1 = new AnimationEvent();
-                            animationEvent1.time = pa.endofAnim;
-                            animationEvent1.functionName = "AnimateObjFast";
-                            animationEvent1.stringParameter = runAnim;
-                            pa.ac.AddEvent(animationEvent1);
+                            animationEvent = new AnimationEvent();
+                            animationEvent.time = pa.endofAnim;
+                            animationEvent.functionName = "AnimateObjFast";
+                            animationEvent.stringParameter = runAnim;
+                            pa.ac.AddEvent(animationEvent);
                         }
                         pa.endofAnim = pa.endofAnim + stepDuration;
                     }
@@ -880,33 +880,33 @@ public class gameplay_manager : MonoBehaviour
     public virtual player_animator victoryJump(player_animator pa, board_field bf, pionekContainer pc) {
         if (pc.GetPawnState() == pionekState.psFinished)
             return pa;
-        AnimationEvent animationEvent1 = new AnimationEvent();
-        animationEvent1.time = pa.endofAnim;
-        animationEvent1.functionName = "AnimateObjFast";
-        animationEvent1.stringParameter = "happy_001";
-        pa.ac.AddEvent(animationEvent1);
+        AnimationEvent happyEvent = new AnimationEvent();
+        happyEvent.time = pa.endofAnim;
+        happyEvent.functionName = "AnimateObjFast";
+        happyEvent.stringParameter = "happy_001";
+        pa.ac.AddEvent(happyEvent);
         pa.AddEvObj(pa.endofAnim + 0.025f, "Spawn", this.happy_snd);
         pa.endofAnim = pa.endofAnim + pc.pionek_obj.animation["happy_001"].length;
         float fadeDuration = pc.fadeComponent.fadeDuration;
-        AnimationEvent animationEvent2 = new AnimationEvent();
-        animationEvent2.time = pa.endofAnim;
-        animationEvent2.functionName = "FadeOutPawn";
-        pa.ac.AddEvent(animationEvent2);
+        AnimationEvent fadeOutEvent = new AnimationEvent();
+        fadeOutEvent.time = pa.endofAnim;
+        fadeOutEvent.functionName = "FadeOutPawn";
+        pa.ac.AddEvent(fadeOutEvent);
         pa.endofAnim = pa.endofAnim + (fadeDuration + 0.5f);
         GameObject firstFreeSlot = this.GetFirstFreeSlot(this.activeTeam);
         if (firstFreeSlot)
         {
-            AnimationEvent animationEvent3 = new AnimationEvent();
-            animationEvent3.time = pa.endofAnim;
-            animationEvent3.functionName = "VictorySpawnTrophy";
-            animationEvent3.objectReferenceParameter = (baseField)firstFreeSlot.GetComponent(typeof(baseField));
-            pa.ac.AddEvent(animationEvent3);
+            AnimationEvent trophyEvent = new AnimationEvent();
+            trophyEvent.time = pa.endofAnim;
+            trophyEvent.functionName = "VictorySpawnTrophy";
+            trophyEvent.objectReferenceParameter = (baseField)firstFreeSlot.GetComponent(typeof(baseField));
+            pa.ac.AddEvent(trophyEvent);
             pa.endofAnim = pa.endofAnim + (this.trophyTemplate.animation.clip.length + 0.5f);
-            AnimationEvent animationEvent4 = new AnimationEvent();
-            animationEvent4.time = pa.endofAnim;
-            animationEvent4.functionName = "VictoryRespawnTo";
-            animationEvent4.objectReferenceParameter = firstFreeSlot;
-            pa.ac.AddEvent(animationEvent4);
+            AnimationEvent respawnEvent = new AnimationEvent();
+            respawnEvent.time = pa.endofAnim;
+            respawnEvent.functionName = "VictoryRespawnTo";
+            respawnEvent.objectReferenceParameter = firstFreeSlot;
+            pa.ac.AddEvent(respawnEvent);
         }
         return pa;
     }
@@ -919,11 +919,11 @@ public class gameplay_manager : MonoBehaviour
     public virtual bool CheckCanStart() {
         if (this.currentThrow > this.allowBaseLeaveAt.Length)
             return true;
-        bool flag = this.allowBaseLeaveAt[this.currentThrow - 1];
+        bool canStart = this.allowBaseLeaveAt[this.currentThrow - 1];
         GameObject field = this.fm.GetField(this.activeTeam, 1);
         if (field)
-            flag = flag && ((board_field)field.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) != fieldStatus.fsFull;
-        return flag;
+            canStart = canStart && ((board_field)field.GetComponent(typeof(board_field))).CheckFieldStatus(this.activeTeam) != fieldStatus.fsFull;
+        return canStart;
     }
 
     /// <summary>
@@ -1079,13 +1079,13 @@ public class gameplay_manager : MonoBehaviour
         }
         if (this.whereToGoReminderTime > 0f)
             return;
-        int index1 = 0;
+        int selectorIndex = 0;
         int length = this.selectors.Length;
-        while (index1 < length) {
-            pionki_selection pionkiSelection = this.selectors[index1];
+        while (selectorIndex < length) {
+            pionki_selection pionkiSelection = this.selectors[selectorIndex];
             if (pionkiSelection != null && pionkiSelection.bIsActive)
                 pionkiSelection.Update();
-            ++index1;
+            ++selectorIndex;
         }
     }
 
@@ -1093,26 +1093,26 @@ public class gameplay_manager : MonoBehaviour
         if (pa == null || pa.curves == null) {
             Debug.Log("EMPTY CURVE");
         } else {
-            Vector3 vector1 = new Vector3(pa.curves[0].Evaluate(0.0f), pa.curves[1].Evaluate(0.0f), pa.curves[2].Evaluate(0.0f));
+            Vector3 previousPoint = new Vector3(pa.curves[0].Evaluate(0.0f), pa.curves[1].Evaluate(0.0f), pa.curves[2].Evaluate(0.0f));
             for (float time = 0.0f; time < pa.endofAnim; time = (float)(time + 0.0500000007450581)) {
-                Vector3 vector3 = new Vector3(pa.curves[0].Evaluate(time), pa.curves[1].Evaluate(time), pa.curves[2].Evaluate(time));
-                Debug.DrawLine(vector1, vector3, Color.red, 3f);
-                vector1 = vector3;
+                Vector3 point = new Vector3(pa.curves[0].Evaluate(time), pa.curves[1].Evaluate(time), pa.curves[2].Evaluate(time));
+                Debug.DrawLine(previousPoint, point, Color.red, 3f);
+                previousPoint = point;
             }
         }
     }
 
     public virtual void ResetSlots() {
-        int index1 = 0;
-        int length1 = this.players.Length;
-        while (index1 < length1) {
-            int index2 = 0;
-            int length2 = this.players[index1].bases.Length;
-            while (index2 < length2) {
-                ((baseField)this.players[index1].bases[index2].GetComponent(typeof(baseField))).freeSlot();
-                ++index2;
+        int playerIndex = 0;
+        int playerCount = this.players.Length;
+        while (playerIndex < playerCount) {
+            int baseIndex = 0;
+            int baseCount = this.players[playerIndex].bases.Length;
+            while (baseIndex < baseCount) {
+                ((baseField)this.players[playerIndex].bases[baseIndex].GetComponent(typeof(baseField))).freeSlot();
+                ++baseIndex;
             }
-            ++index1;
+            ++playerIndex;
         }
     }
 
@@ -1122,22 +1122,22 @@ public class gameplay_manager : MonoBehaviour
     public virtual GameObject GetFirstFreeSlot(teamName forTeam) {
         GameObject freeSlot = null;
         GameObject slot = null;
-        int index1 = 0;
-        int length1 = this.players.Length;
-        while (index1 < length1) {
-            if (this.players[index1].plName == forTeam) {
-                int index2 = 0;
-                int length2 = this.players[index1].bases.Length;
-                while (index2 < length2) {
-                    slot = this.players[index1].bases[index2];
+        int playerIndex = 0;
+        int playerCount = this.players.Length;
+        while (playerIndex < playerCount) {
+            if (this.players[playerIndex].plName == forTeam) {
+                int baseIndex = 0;
+                int baseCount = this.players[playerIndex].bases.Length;
+                while (baseIndex < baseCount) {
+                    slot = this.players[playerIndex].bases[baseIndex];
                     if (!((baseField)slot.GetComponent(typeof(baseField))).isOcupied()) {
                         freeSlot = slot;
                         break;
                     } else
-                        ++index2;
+                        ++baseIndex;
                 }
             }
-            ++index1;
+            ++playerIndex;
         }
         return freeSlot;
     }
@@ -1179,23 +1179,23 @@ public class gameplay_manager : MonoBehaviour
         this.DestroyTrophies();
         this.messageBox.ResetText();
         this.victoryCntr = 0;
-        for (int index1 = 0; index1 < this.players.Length; ++index1) {
-            teamState plState = this.players[index1].plState;
+        for (int teamIndex = 0; teamIndex < this.players.Length; ++teamIndex) {
+            teamState plState = this.players[teamIndex].plState;
             if ((plState & teamState.teamPlayable) != 0) {
-                this.activateTeam(this.players[index1].plName);
-                this.actTeamNumba = index1;
+                this.activateTeam(this.players[teamIndex].plName);
+                this.actTeamNumba = teamIndex;
                 break;
             }
         }
         // Bases are emptied before pawns are placed, so GetFirstFreeSlot hands out each slot once.
         this.ResetSlots();
-        pionki_manager component1 = (pionki_manager)this.pionki.GetComponent(typeof(pionki_manager));
+        pionki_manager pawnManager = (pionki_manager)this.pionki.GetComponent(typeof(pionki_manager));
         pionekContainer pionekContainer = null;
         GameObject gameObject = null;
-        for (int index2 = 0; index2 < component1.pTable.Length; ++index2) {
-            pionekContainer = component1.pTable[index2];
+        for (int pawnIndex = 0; pawnIndex < pawnManager.pTable.Length; ++pawnIndex) {
+            pionekContainer = pawnManager.pTable[pawnIndex];
             pionekContainer.ClearAllDragers();
-            component1.pTable[index2].idleState = true;
+            pawnManager.pTable[pawnIndex].idleState = true;
             pionekContainer.animation.Play("idle_001");
             int teamNumber = this.GetTeamNumber(pionekContainer.pionek_team);
             if (teamNumber == -1 || this.players[teamNumber].plState == teamState.teamOff) {
@@ -1226,12 +1226,12 @@ public class gameplay_manager : MonoBehaviour
         this.sixsInRow = 0;
         this.canReroll = false;
         Component[] componentsInChildren = this.fields.GetComponentsInChildren(typeof(BeginPlayMapBulderJS), true);
-        int index3 = 0;
+        int index = 0;
         int length = componentsInChildren.Length;
-        while (index3 < length) {
-            Component component2 = componentsInChildren[index3];
-            (component2 as BeginPlayMapBulderJS)?.Play();
-            ++index3;
+        while (index < length) {
+            Component component = componentsInChildren[index];
+            (component as BeginPlayMapBulderJS)?.Play();
+            ++index;
         }
         ((BeginPlayMapBulderJS)GameObject.Find("Diamond").GetComponent(typeof(BeginPlayMapBulderJS))).Play();
         if (this.playerStatusOrganizer)
