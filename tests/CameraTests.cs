@@ -1,4 +1,4 @@
-// Jobs 15-17 and 25: camera modes, the view following the team, free look, and the camera helpers.
+// Camera modes, the view following the team, free look, and the camera helpers.
 // The first three play on the scene of the start, with its camera rig made whole.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 18-21: menu screens, the back key, the how-to-play tips and the settings, on the objects the
+// Menu screens, the back key, the how-to-play tips and the settings, on the objects the
 // menu scripts use and look up by name.
 using System;
 using UnityEngine;

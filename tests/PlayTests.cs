@@ -1,4 +1,4 @@
-// Jobs 1-14: playing a game on the scene of the start. Rolls come from a connected DICE+ die (the
+// Playing a game on the scene of the start. Rolls come from a connected DICE+ die (the
 // throw button and the AI draw from seeded Random); pawns are put on fields with the bookkeeping
 // calls a move makes. Powerups and shortcuts are off, and no roll leaves a base, unless a test says.
 using System;

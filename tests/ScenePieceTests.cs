@@ -1,4 +1,4 @@
-// Jobs 22-24: a board field with pawns on it, the screen layout widgets and the moving decorations,
+// A board field with pawns on it, the screen layout widgets and the moving decorations,
 // each on the few objects its scripts use.
 using System;
 using UnityEngine;
