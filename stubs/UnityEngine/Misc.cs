@@ -1,5 +1,5 @@
-// Stand-ins for Unity's Screen, SleepTimeout, Application, Input and Debug, whose answers come from the host
-// (Engine), and for the attributes and enums that the scripts name.
+// Stand-ins for Unity's Screen, SleepTimeout, Application, Input and Debug, whose answers come
+// from the host (Engine), and for the attributes and enums that the scripts name.
 using System;
 
 namespace UnityEngine
